@@ -1,0 +1,80 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+
+public class BV_VersionChecker : MonoBehaviour
+{
+    public bool bUpdate;
+    public GameObject PopupUpdate;
+
+	public void OnClick_OpenURL()
+	{
+		Application.OpenURL("https://play.google.com/store/apps/details?id=com.App.WoodMan");
+	}
+
+    IEnumerator Start()
+    {
+        if (Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            yield return StartCoroutine(CheckVersion());
+        }
+        // bUpdate stays false when offline or when the check fails, so the game goes straight to
+        // scene 1.
+        if (bUpdate == true)
+        {
+            PopupUpdate.SetActive(true);
+        }
+        else
+            SceneManager.LoadScene(1);
+
+
+    }
+    IEnumerator CheckVersion()
+    {
+        WWW www = new WWW("https://play.google.com/store/apps/details?id=com.App.WoodMan");
+        yield return www;
+
+        string ver = www.data;
+        bool bError = false;
+
+        // Finds the store page's first span of this class whose text starts "1.", so only versions
+        // with major 1 are found.
+        int tidx = ver.IndexOf("<span class=\"htlgb\">1.");
+        if (tidx < 0)
+        {
+            bError = true;
+        }
+        else
+        {
+            ver = ver.Substring(tidx);
+            tidx = ver.IndexOf(".");
+            if (tidx < 0)
+            {
+                bError = true;
+            }
+            else
+            {
+                // Takes 7 characters starting one before the first dot, e.g. "1.2.345"; shorter
+                // remaining text throws.
+                ver = ver.Substring(tidx - 1, 7);
+            }
+        }
+
+        if (bError == false)
+        {
+            int intVer_App;
+            int intVer_Google;
+            // Dots are removed and the digits compared as numbers, e.g. "1.2.3" becomes 123
+            // against "1.2.10" becoming 1210, so parts with different digit counts can compare
+            // wrongly.
+            if (int.TryParse(Application.version.Replace(".", string.Empty), out intVer_App)
+                && int.TryParse(ver.Replace(".", string.Empty), out intVer_Google)
+                && intVer_App < intVer_Google)
+            {
+                bUpdate = true;
+            }
+            
+        }
+    }
+}

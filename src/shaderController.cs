@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Swaps the sprite's material for one built from the xShader/base_draw shader whenever the
+/// component is enabled.
+/// </summary>
+public class shaderController : MonoBehaviour {
+
+        Material m = null;
+        float counter;
+
+        void OnEnable() {
+            this.m = GetComponent<SpriteRenderer>().material;
+            // A new Material is created each time OnEnable runs. This replaces the value read on
+            // the line above.
+            m = new Material(Shader.Find("xShader/base_draw"));
+            GetComponent<SpriteRenderer>().material = m;
+
+            StartCoroutine(eff());
+        }
+
+        void Start() {}
+
+
+        IEnumerator eff() {
+
+            yield return null;
+        }
+
+}

@@ -1,0 +1,175 @@
+using System.Collections;
+using UnityEngine;
+
+public class xFade : MonoBehaviour
+{
+	public static GameObject fade_object;
+	public static BoxCollider b;
+	public static Camera     c;
+	public static SpriteRenderer r;
+	public static bool isFade;
+	public static bool bFading = false;
+
+    // fade camera
+    public static GameObject fade_camera = null;
+
+    // layer index
+    public enum Layer_index : int
+    {
+        none = -1,				// 수동 설정
+        PopupHide = 27,			// 팝업 전체 꺼짐 처리
+        Popup = 28,				// 팝업 보이기
+        SystemFade = 30,		// 거의 최상단
+        System = 31,			// 최상단
+    }
+
+	private static void makeFade()
+	{
+		if (fade_object == null)
+		{
+			fade_object = new GameObject("fader");
+			fade_object.transform.position = Camera.main.transform.position;
+			fade_object.transform.Translate(0, 0, 2);
+			fade_object.transform.localScale = new Vector3(100, 100, 0);
+			
+			r = fade_object.AddComponent<SpriteRenderer>();
+			
+			Texture2D t = null;
+			if(t == null)
+			t = new Texture2D(100, 100, TextureFormat.RGB24, false);
+			r.sprite = Sprite.Create(t, new Rect(0,0,100,100), new Vector2(0.5f, 0.5f), 300.0f);
+			r.receiveShadows = false;
+			r.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+			r.color = new Color(0, 0, 0, 0f);
+			r.sortingOrder = -9999;
+
+			b = fade_object.AddComponent<BoxCollider>();
+			b.transform.localScale = new Vector3(12, 12, 0);
+			b.enabled = false;
+
+            fade_camera = new GameObject("xCameraFade");
+            GameObject xSystem = GameObject.Find("xSystem");
+
+            if (xSystem == null)
+                fade_camera.transform.parent = ( new GameObject("xSystem") ).transform;
+            else
+                fade_camera.transform.parent = xSystem.transform;
+
+			Camera c = fade_camera.AddComponent<Camera>();
+            c.clearFlags = CameraClearFlags.Depth;
+			c.orthographic = true;
+			c.depth = 31;
+			c.cullingMask = 1 << (int)Layer_index.SystemFade;
+
+			fade_object.transform.parent = fade_camera.transform;
+
+			fade_object.transform.position = fade_camera.transform.position;
+			fade_object.transform.Translate(0, 0, 1);
+            fade_object.layer = (int)Layer_index.SystemFade;
+            fade_object.transform.localScale = new Vector2(123, 123);
+        }
+	}
+
+	public static void setLockScreen(bool bLock)
+	{
+		b.enabled = bLock;
+	}
+
+	public static void setBlack()
+	{
+		setBlack(true);
+	}
+
+	public static void setBlack(bool bLockScreen)
+	{
+		makeFade();
+
+		setLockScreen(bLockScreen);
+
+		bFading = false;
+		isFade = true;
+		Color c = fade_object.GetComponent<SpriteRenderer>().color;
+		fade_object.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, 1);
+	}
+	public static void showBlack()
+	{
+		show(1f, true);	
+	}
+	public static void showBlack(bool bLockScreen)
+	{
+		show(1f, bLockScreen);
+	}
+	public static void show(float trans, bool bLockScreen)
+	{
+		if (bFading) return;
+
+		makeFade();
+		xCoroutine._start(_fade(true, trans, bLockScreen));
+	}
+	public static void hide()
+	{
+		if (bFading) return;
+
+		makeFade();
+		xCoroutine._start(_fade(false, 0, false));
+	}
+	public static void showFlip()
+	{
+		showFlip(true);
+	}
+	public static void showFlip(bool bLockScreen)
+	{
+		if (bFading) return;
+
+		makeFade();
+		xCoroutine._start(_fade((isFade ? false : true), 1, bLockScreen));
+	}
+
+	public static IEnumerator _fade(bool bShow, float fade_max, bool bLockScreen)
+	{
+		bFading = true;
+
+		if (bShow)
+		{
+			if (bLockScreen)
+			{
+				setLockScreen(true);
+			}
+		
+			// sub camera on when fade in
+			if (fade_camera.activeSelf == false) fade_camera.SetActive(true);
+		}
+
+		SpriteRenderer spr = fade_object.GetComponent<SpriteRenderer>();		
+		float counter = 0;
+
+		while(bFading)
+		{
+            counter += Time.deltaTime * 3.0f;
+
+			if (counter < 1)
+			{
+				spr.color = new Color(spr.color.r, spr.color.g, spr.color.b, (bShow ? fade_max * counter : fade_max - fade_max * counter));
+			}
+			else
+			{
+				spr.color = new Color(spr.color.r, spr.color.g, spr.color.b, (bShow ? fade_max : 0));
+				isFade = (bShow ? true : false);
+
+				break;
+			}
+
+			yield return null;
+		}
+
+		if (bShow == false)
+		{
+			setLockScreen(false);
+
+			// sub camera off when fade end (save device resource)
+			if (fade_camera.activeSelf) fade_camera.SetActive(false);
+		}
+		
+		bFading = false;
+	}
+}

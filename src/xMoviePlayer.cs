@@ -1,0 +1,17 @@
+using System.Collections;
+using UnityEngine;
+
+public class xMoviePlayer : MonoBehaviour
+{
+    public static void ShowMovie(string path)
+    {
+        string p = path;
+        string str = string.Empty;
+		Handheld.PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.CancelOnInput);
+    }
+
+    public IEnumerator showMovieInEditor(string base_path)
+    {
+        yield return null;
+    }
+}
