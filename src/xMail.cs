@@ -6,6 +6,9 @@ public class xMail
     private static string sender_mail = "mailer@sender.example";
     private static string sender_pswd = "YOUR_PASSWORD";
 
+    public static string smtpServer = "smtp.gmail.com";
+    public static int smtpPort = 587;
+
     public static void setSender(string mail, string password)
     {
         sender_mail = mail;
@@ -34,8 +37,8 @@ public class xMail
         msg.Subject = title;    //제목 
         msg.Body = message;     //내용
         
-        SmtpClient client = new SmtpClient("smtp.gmail.com");  //구글 SMTP 서버 주소
-        client.Port = 587;                                              //구글에서 발행하는 포트 번호 
+        SmtpClient client = new SmtpClient(smtpServer);  //구글 SMTP 서버 주소
+        client.Port = smtpPort;                                              //구글에서 발행하는 포트 번호 
         client.Credentials = new System.Net.NetworkCredential(_sender_mail, _sender_pswd); //인증 받을 구글계정 (from에 입력한것과 같아야함 ) 
         client.EnableSsl = true; //구글 이메일 보안 허용 
 

@@ -13,6 +13,9 @@ using System.Text;
 /// </summary>
 public class xNetworkTime : MonoBehaviour
 {
+	public	static	string	ntpServer = "pool.ntp.org";
+	public	static	int	ntpPort = 123;
+
 	public	static	int	getYear (DateTime baseTime)
 	{
 		return baseTime.Year;
@@ -101,8 +104,8 @@ public class xNetworkTime : MonoBehaviour
 			// First byte sets leap indicator 0, version 3, mode 3 (client request).
 			ntpData[0] = 0x1B;
 
-			var addresses = Dns.GetHostEntry ("pool.ntp.org").AddressList;
-			var ipEndPoint = new IPEndPoint (addresses [0], 123);
+			var addresses = Dns.GetHostEntry (ntpServer).AddressList;
+			var ipEndPoint = new IPEndPoint (addresses [0], ntpPort);
 
 			var socket = new Socket (AddressFamily.InterNetworkV6, SocketType.Dgram, ProtocolType.Udp);
 
@@ -128,8 +131,8 @@ public class xNetworkTime : MonoBehaviour
 				byte[] ntpData = new byte[48];
 				ntpData[0] = 0x1B;
 
-				var addresses = Dns.GetHostEntry ("pool.ntp.org").AddressList;
-				var ipEndPoint = new IPEndPoint (addresses [0], 123);
+				var addresses = Dns.GetHostEntry (ntpServer).AddressList;
+				var ipEndPoint = new IPEndPoint (addresses [0], ntpPort);
 
 				var socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 

@@ -30,7 +30,7 @@ public class xSheet : MonoBehaviour {
 	public void Reset()
 	{
 		table.ResetTable();
-		table.addInputColumn( OnInputFieldChange );
+		table.AddInputColumn( OnInputFieldChange );
 		table.Initialize( OnTableSelected );
 	}
 	public string getTable_to_CSV()

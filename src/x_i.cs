@@ -1,0 +1,5 @@
+/// <summary>
+/// The object xClass.test makes.
+/// </summary>
+public class x_i : xClassBase {
+}
