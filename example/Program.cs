@@ -72,7 +72,7 @@ static class Program
 		Host.RegisterScene(0, "main", () => screen = WeatherScene.Build());
 		Host.LoadSceneNow(0);
 		bool shown = false;
-		string remark = null;
+		string remark = string.Empty;
 		while (Time.time < seconds && !Host.QuitRequested) {
 			Host.Step();
 			if (!shown && WeatherScene.Filled(screen)) {

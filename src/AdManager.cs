@@ -15,7 +15,7 @@ public class AdManager : MonoBehaviour
     public static AdManager instance = null;
     public BannerView bannerView;
     public InterstitialAd interstitialAd;
-    RewardBasedVideoAd Rewardview;
+    RewardBasedVideoAd Rewardview = RewardBasedVideoAd.Instance;
     float fBanner_Hide_Time = 0;				//배너숨기기 시간 체크
     bool bBanner_Hide = false;					//배너숨기기		
     bool ShowReward = false;
@@ -70,6 +70,12 @@ public class AdManager : MonoBehaviour
 
         // Only the Android app id is passed here; the iOS ids are never read by the shown code.
         MobileAds.Initialize(and_appId);
+        Rewardview.OnAdLoaded += HandleRewardLoaded;
+        Rewardview.OnAdOpening += HandleRewardOpen;
+        Rewardview.OnAdStarted += HandleRewardStart;
+        Rewardview.OnAdClosed += HandleRewardBasedVideoClosed;
+        Rewardview.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        Rewardview.OnAdCompleted += HandleRewardBasedVideoCompleted;
 
 
         RequestBannerAd();
@@ -84,8 +90,6 @@ public class AdManager : MonoBehaviour
 
         adUnitId = and_rew_id;
         AdRequest request = new AdRequest.Builder().Build();
-        // Rewardview is never assigned in the shown code, so this call depends on it being set
-        // elsewhere first.
         Rewardview.LoadAd(request, adUnitId);
 
     }

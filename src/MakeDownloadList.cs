@@ -53,13 +53,13 @@ public class MakeDownloadList : MonoBehaviour
 
                     for (int i = 1; i < readtxt.Length; ++i)
                     {
-                        if (!b && readtxt[i].StartsWith("4")) // title_fontmap.dat 이 담긴 download3 폴더 위로 추가해주어야 한다.
+                        if (!bTitle && !b && readtxt[i].StartsWith("4")) // title_fontmap.dat 이 담긴 download3 폴더 위로 추가해주어야 한다.
                         {
                             _ += "\r\n3," + name;
 
                             b = true;
                         }
-                        _ += "\r\n" + readtxt[i];
+                        _ += "\r\n" + readtxt[i].Trim();
                     }
                     if(!bTitle && !b) _ += "\r\n3," + name;
 

@@ -60,8 +60,8 @@ public class main : MonoBehaviour
 	public xText tm_r1 = null;
 	public xText tm_r2 = null;
 
-	public float _yd_t1 = 0.0f;
-	public float _yd_t2 = 0.0f;
+	public float _yd_t1 = -9999f;
+	public float _yd_t2 = -9999f;
 	public float _yd_r1 = 0.0f;
 
 	public string _td_bkzs = string.Empty;
@@ -177,6 +177,7 @@ public class main : MonoBehaviour
 	public void onClick_exit ()
 	{
 		Firebase.Analytics.FirebaseAnalytics.LogEvent ("btn_exit");
+		Application.Quit ();
 	}
 
 	#region BASIC API

@@ -470,6 +470,7 @@ public class xData
       val += array[i].ToString();
     }
 
+    Debug.Log(val);
 
 
   }

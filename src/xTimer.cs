@@ -77,8 +77,10 @@ public class xTimer : MonoBehaviour
 	public static void CheckLog(int id = -1)
 	{
 		if(-1 == id) {
+			Debug.Log("xTimer.Check : " + Check());
 		} else {
 			if(timeStamp.Count > id) {
+				Debug.Log("xTimer.Check(" + id + ") : " + Check(id));
 			}
 		}
 	}

@@ -84,7 +84,7 @@ namespace ChatServer
         }
     }
 
-    class Server
+    public class Server
     {
         class User : UserData
         {

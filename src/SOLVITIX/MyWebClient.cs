@@ -60,11 +60,11 @@ namespace SOLVITIX
 
             mIsDone = false;
 
-            // The target directory must exist before DownloadFileAsync writes to LOCAL_PATH plus
+            // The target directory must exist before DownloadFileAsync writes to LOCAL_PATH_ plus
             // the file name.
             xFile.CheckDir(_filename);
 
-            base.DownloadFileAsync(new Uri(_url), xFile.LOCAL_PATH + _filename);
+            base.DownloadFileAsync(new Uri(_url), xFile.LOCAL_PATH_ + _filename);
 
             while (!mIsDone)
             {

@@ -14,7 +14,7 @@ namespace SOLVITIX
     /// </summary>
     public class PatchMgr : MonoBehaviour
     {
-        public const string URL = "https://files.example/patch/";
+        public static string URL = "https://files.example/patch/";
 
         const string CHECK_LIST_FILE = "check_list.csv";
         const string DOWNLOAD_LIST_FILE = "download_list.csv";
@@ -118,6 +118,36 @@ namespace SOLVITIX
             mOnVersionCheck = _onComplete;
 
             StopAllCoroutines();
+            StartCoroutine(FileDownloader.Instance.DownloadFile(URL + CHECK_LIST_FILE, CHECK_LIST_FILE, null,
+                delegate (bool _success)
+                {
+                    mOnVersionCheck = null;
+                    if (!_success)
+                    {
+                        _onComplete(-1, 0, 0);
+                        return;
+                    }
+
+                    mUpdateList.Clear();
+                    mProgress.downloadSize = 0;
+                    mProgress.totalSize = 0;
+                    string strList = "file,size";
+
+                    foreach (File info in CSVReader.MakeList<File>(xFile.ReadLocal(CHECK_LIST_FILE)))
+                    {
+                        mProgress.totalSize += info.size;
+                        if (xFile.GetFileSize(xFile.LOCAL_PATH_ + info.file) != info.size)
+                        {
+                            mUpdateList.Add(info);
+                            mProgress.downloadSize += info.size;
+                            strList += "\n" + info.file + "," + info.size;
+                        }
+                    }
+                    xFile.WriteLocal(DOWNLOAD_LIST_FILE, strList);
+                    mIsDownloadListOK = true;
+
+                    _onComplete(mUpdateList.Count, mProgress.downloadSize, mProgress.totalSize);
+                }));
         }
 
         /// <summary>
@@ -262,7 +292,7 @@ namespace SOLVITIX
             mProgress.totalSize = 0;
             mProgress.currSize = 0;
 
-            string strList = xFile.Read(DOWNLOAD_LIST_FILE);
+            string strList = xFile.ReadLocal(DOWNLOAD_LIST_FILE);
 
             List<File> download_list = CSVReader.MakeList<File>(strList);
             List<File> unzip_list = new List<File>();
@@ -274,7 +304,7 @@ namespace SOLVITIX
                 // partial files are skipped.
                 if (filename.LastIndexOf(".zip") >= 0)
                 {
-                    long filesize = xFile.GetFileSize(filename);
+                    long filesize = xFile.GetFileSize(xFile.LOCAL_PATH_ + filename);
                     if (filesize == download_list[i].size)
                     {
                         File info = download_list[i];
@@ -316,6 +346,26 @@ namespace SOLVITIX
             File info = _list[_idx];
             info.state = 1;
             _list[_idx] = info;
+
+            try
+            {
+                System.IO.Compression.ZipFile.ExtractToDirectory(xFile.LOCAL_PATH_ + info.file, xFile.LOCAL_PATH, true);
+            }
+            catch (Exception)
+            {
+                _onComplete(false);
+                return;
+            }
+
+            mCompleteCnt++;
+            mProgress.currSize = mCompleteCnt;
+            mProgress.totalSize = _list.Count;
+            _onProgress(mProgress);
+
+            if (mCompleteCnt >= _list.Count)
+                _onComplete(true);
+            else
+                Unzip(_list, _idx + 1, _onProgress, _onComplete);
         }
     }
 }

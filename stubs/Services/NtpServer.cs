@@ -12,6 +12,8 @@ namespace Stubs.Services
 		readonly Socket socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
 		public int Port => ((IPEndPoint)socket.LocalEndPoint).Port;
+		// The time it answers with; tests may set another (a local or UTC time).
+		public Func<DateTime> Clock { get; set; } = () => DateTime.UtcNow;
 
 		public NtpServer (int port)
 		{
@@ -33,7 +35,7 @@ namespace Stubs.Services
 					"LOCL"u8.CopyTo (reply.AsSpan (12));
 					Array.Copy (req, 40, reply, 24, 8);	// originate = client's transmit timestamp
 					// Reference, receive and transmit timestamps: seconds since 1900 and 2^-32 fraction, big-endian.
-					long t = (DateTime.UtcNow - new DateTime (1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks;
+					long t = (Clock ().ToUniversalTime () - new DateTime (1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).Ticks;
 					ulong now = (ulong)(t / TimeSpan.TicksPerSecond) << 32 | (ulong)((t % TimeSpan.TicksPerSecond << 32) / TimeSpan.TicksPerSecond);
 					foreach (int i in new[] { 16, 32, 40 })
 						BinaryPrimitives.WriteUInt64BigEndian (reply.AsSpan (i), now);

@@ -74,6 +74,16 @@ namespace UnityEngine
 			foreach (Transform child in g.transform.children.ToArray()) Awake(child.gameObject);
 		}
 
+		// As the serializer does, a new script's serialized fields of the project's [Serializable] classes are never null.
+		internal static void Defaults(Component c) {
+			if (!(c is MonoBehaviour)) return;
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && f.GetValue(c) == null
+						&& f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.Assembly != typeof(object).Assembly)
+						f.SetValue(c, Activator.CreateInstance(f.FieldType, true));
+		}
+
 		// Serialized fields: public or [SerializeField], not static, readonly, const or [NonSerialized].
 		static void CopyFields(object from, object to, Dictionary<Object, Object> map, bool all) {
 			for (Type t = from.GetType(); t != null && t != typeof(Object) && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType) {

@@ -83,7 +83,17 @@ namespace UnityEngine
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type r in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
 					if (r != null && GetComponent(r) == null) AddComponent(r);
+			// A second transform is refused, but a RectTransform takes the plain Transform's place.
+			if (typeof(Transform).IsAssignableFrom(type) && transform != null) {
+				if (type != typeof(RectTransform) || transform is RectTransform) return null;
+				var rt = new RectTransform();
+				transform.MoveTo(rt);
+				components[components.IndexOf(transform)] = rt;
+				rt.gameObject = this;
+				return transform = rt;
+			}
 			Component c = (Component)Activator.CreateInstance(type, true);
+			Clone.Defaults(c);
 			Attach(c);
 			if (c is Behaviour b) Host.Awaken(b);
 			return c;

@@ -112,6 +112,15 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string n) => Find(n);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+
+		// Hands this transform's values, place under its parent and children to t (AddComponent<RectTransform>).
+		internal void MoveTo(Transform t) {
+			t.localPosition = localPosition; t.localRotation = localRotation; t.localScale = localScale;
+			t._parent = _parent;
+			if (_parent != null) _parent.children[_parent.children.IndexOf(this)] = t;
+			foreach (Transform c in children) { c._parent = t; t.children.Add(c); }
+			children.Clear();
+		}
 	}
 
 	public partial class RectTransform : Transform

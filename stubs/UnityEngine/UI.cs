@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine.UI
 {
+	[RequireComponent(typeof(RectTransform))]
 	public partial class Graphic : Behaviour
 	{
 		public Color color { get; set; } = Color.white;

@@ -5,12 +5,14 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Every test starts the player afresh: no objects, clock at zero, its own data folder.
+// Every test starts the player afresh: no objects, clock at zero, empty data folders. The folders keep
+// their place for the whole run, as a device's do, since the game's statics keep the paths.
 public abstract class HostTest : IDisposable
 {
-	protected readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+	protected static readonly string dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 
 	protected HostTest() {
+		if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
 		Directory.CreateDirectory(dataDir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(dataDir, "persistent"));
 		Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(dataDir, "assets"));
@@ -19,8 +21,5 @@ public abstract class HostTest : IDisposable
 		Host.Reset();
 	}
 
-	public virtual void Dispose() {
-		Host.Reset();
-		try { Directory.Delete(dataDir, true); } catch (IOException) { }
-	}
+	public virtual void Dispose() => Host.Reset();
 }
