@@ -55,9 +55,9 @@ public class BV_VersionChecker : MonoBehaviour
             }
             else
             {
-                // Takes 7 characters starting one before the first dot, e.g. "1.2.345"; shorter
-                // remaining text throws.
-                ver = ver.Substring(tidx - 1, 7);
+                // Takes the text from one before the first dot up to the next tag, e.g. "1.2.3";
+                // with no tag after it this throws.
+                ver = ver.Substring(tidx - 1, ver.IndexOf('<', tidx) - tidx + 1);
             }
         }
 

@@ -181,12 +181,12 @@ public class xScroll : MonoBehaviour
    if ((double) this.contents.localPosition.y < 0.0)
    {
     this.StopScroll();
-    xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -this.contents.localPosition.y / 100f);
+    xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -this.contents.localPosition.y);
    }
    else if (this.contents.localPosition.y > this.limit)
    {
     this.StopScroll();
-    xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -(this.contents.localPosition.y - this.limit) / 100f);
+    xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -(this.contents.localPosition.y - this.limit));
    }
   }
   else if ((double) this.contents.localPosition.x < -(double) this.limit)
