@@ -179,34 +179,6 @@ public class BuilderTests : HostTest
 		Assert.Equal("\nagain", f.TEXT);
 	}
 
-	[Fact]
-	public void SystemStartMakesSoundChannelsAndShowsTheLogConsole() {
-		xSystem.bLoaded = false;
-		xSystem.bLogConsole = true;
-		var sys = new GameObject("system").AddComponent<xSystem>();
-		var con = new GameObject("console");
-		con.SetActive(false);
-		sys.log = con.AddComponent<xLogConsole>();
-		Host.Step();
-		xSystem.bLogConsole = xSystem.bLoaded = false;
-		Transform snd = sys.transform.Find("xSound");
-		Assert.Equal(5, snd.GetComponents<AudioSource>().Length);
-		Assert.NotNull(snd.GetComponent<xSound>());
-		Debug.Log("hello");
-		Host.Step();
-		var ren = con.GetComponent<Renderer>();
-		Assert.True(con.activeSelf && ren.enabled);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
-		Assert.False(ren.enabled);
-		Assert.True(con.activeSelf);
-		Assert.Equal("\nhello", con.GetComponent<TextFont>().TEXT);
-		Host.ReleaseKey(KeyCode.Escape);
-		Host.PressKey(KeyCode.Escape);
-		Host.Step();
-		Assert.True(ren.enabled);
-	}
-
 	static string Track(Spine.Unity.SkeletonRenderer s) {
 		string t = "";
 		for (var e = s.AnimationState.GetCurrent(0); e != null; e = e.Next) t += e.Animation.Name + (e.Loop ? "+ " : " ");

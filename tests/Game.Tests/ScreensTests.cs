@@ -159,9 +159,15 @@ public class ScreensTests : HostTest
 		Assert.Equal(5, sound.GetComponents<AudioSource>().Length);
 		Assert.NotNull(sound.GetComponent<xSound>());
 		Assert.True(log.activeSelf && sys.log.show);
+		Debug.Log("hello");
 		Host.PressKey(KeyCode.Escape);
 		Host.Step();
 		Assert.False(log.GetComponent<Renderer>().enabled);
+		Assert.Equal("\nhello", log.GetComponent<TextFont>().TEXT);
+		Host.ReleaseKey(KeyCode.Escape);
+		Host.PressKey(KeyCode.Escape);
+		Host.Step();
+		Assert.True(log.GetComponent<Renderer>().enabled);
 		Assert.True(sys.fps.activeSelf);
 		Assert.NotNull(GameObject.Find("xCanvas"));
 		var again = new GameObject("second").AddComponent<xSystem>();
