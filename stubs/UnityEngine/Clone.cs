@@ -46,7 +46,7 @@ namespace UnityEngine
 				g.components.Remove(gt);
 				var rt = new RectTransform();
 				g.Attach(rt);
-				rt.sizeDelta = sr.sizeDelta; rt.anchorMin = sr.anchorMin; rt.anchorMax = sr.anchorMax; rt.pivot = sr.pivot;
+				rt.sizeDelta = sr.sizeDelta; rt.pivot = sr.pivot;
 				gt = rt;
 			}
 			gt.localPosition = st.localPosition; gt.localRotation = st.localRotation; gt.localScale = st.localScale;

@@ -10,26 +10,17 @@ namespace UnityEngine
 	public enum SpriteMeshType { FullRect = 0, Tight = 1 }
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 	public enum TextAlignment { Left = 0, Center = 1, Right = 2 }
-	public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34, RGB = 3 }
 	public enum FullScreenMovieControlMode { Full = 0, Minimal = 1, CancelOnInput = 2, Hidden = 3 }
-	public enum FullScreenMovieScalingMode { None = 0, AspectFit = 1, AspectFill = 2, Fill = 3 }
 
 	public partial class Camera : Behaviour
 	{
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
-		public float fieldOfView { get; set; } = 60f;
 		public float depth { get; set; }
 		public int cullingMask { get; set; } = -1;
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = Color.black;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-		public float aspect => (float)Screen.width / Screen.height;
 
 		// The enabled camera tagged MainCamera.
 		public static Camera main {
@@ -49,14 +40,6 @@ namespace UnityEngine
 			Vector3 local = new Vector3((p.x - Screen.width / 2f) * unit, (p.y - Screen.height / 2f) * unit, p.z);
 			return transform.position + transform.rotation * local;
 		}
-		public Vector3 WorldToScreenPoint(Vector3 w) {
-			float unit = orthographicSize * 2 / Screen.height;
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
-			return new Vector3(local.x / unit + Screen.width / 2f, local.y / unit + Screen.height / 2f, local.z);
-		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-		public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z));
-		public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 	}
 
 	public partial class Renderer : Component
@@ -64,15 +47,11 @@ namespace UnityEngine
 		Material _material;
 		public bool enabled { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		public Material material { get { return _material ?? (_material = new Material(Shader.Find("Standard"))); } set { _material = value; } }
-		public Material sharedMaterial { get { return material; } set { _material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { _material = value.Length > 0 ? value[0] : null; } }
-		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 		public bool receiveShadows { get; set; }
 		public UnityEngine.Rendering.ShadowCastingMode shadowCastingMode { get; set; }
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
 	}
 
 	public partial class MeshRenderer : Renderer
@@ -91,14 +70,11 @@ namespace UnityEngine
 			}
 		}
 	}
-	public partial class MeshFilter : Component { }
 
 	public partial class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 		public override Bounds bounds => sprite == null ? base.bounds : new Bounds(transform.position, Vector3.Scale(sprite.bounds.size, transform.lossyScale));
 	}
 
@@ -109,12 +85,8 @@ namespace UnityEngine
 		public Color color { get; set; } = Color.white;
 		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
-		public float offsetZ { get; set; }
-		public float tabSize { get; set; } = 4f;
-		public bool richText { get; set; } = true;
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 		public TextAlignment alignment { get; set; } = TextAlignment.Left;
 	}
@@ -122,7 +94,6 @@ namespace UnityEngine
 	public partial class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 	}
 	public partial class BoxCollider : Collider
 	{
@@ -142,17 +113,10 @@ namespace UnityEngine
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 	}
 
 	public partial class Font : Object
@@ -174,27 +138,18 @@ namespace UnityEngine
 		public Shader shader { get; set; }
 		public Texture mainTexture { get; set; }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public int renderQueue { get; set; } = -1;
 		public Material(Shader shader) { this.shader = shader; name = shader?.name ?? string.Empty; }
 		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; name = source.name; foreach (var kv in source.values) values[kv.Key] = kv.Value; }
 		public void SetFloat(string n, float v) => values[n] = v;
 		public float GetFloat(string n) => values.TryGetValue(n, out object v) && v is float f ? f : 0f;
-		public void SetInt(string n, int v) => values[n] = (float)v;
-		public int GetInt(string n) => (int)GetFloat(n);
 		public void SetColor(string n, Color c) => values[n] = c;
 		public Color GetColor(string n) => values.TryGetValue(n, out object v) && v is Color c ? c : Color.white;
-		public void SetTexture(string n, Texture t) { if (n == "_MainTex") mainTexture = t; else values[n] = t; }
-		public Texture GetTexture(string n) => n == "_MainTex" ? mainTexture : values.TryGetValue(n, out object v) ? v as Texture : null;
-		public bool HasProperty(string n) => n == "_MainTex" || values.ContainsKey(n);
-		public void SetVector(string n, Vector4 v) => values[n] = v;
 	}
 
 	public partial class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	// Pixels are a blank placeholder; LoadImage reads a PNG's size.
@@ -211,11 +166,8 @@ namespace UnityEngine
 			return true;
 		}
 		public void Apply() { }
-		public void SetPixel(int x, int y, Color c) { }
-		public Color GetPixel(int x, int y) => Color.clear;
 		public Color[] GetPixels() => new Color[width * height];
 		public void SetPixels(Color[] c) { }
-		public bool Resize(int w, int h) { width = w; height = h; return true; }
 	}
 
 	public partial class TextAsset : Object
@@ -230,7 +182,6 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Rect textureRect => rect;
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
 		public Vector4 border { get; private set; }
@@ -258,8 +209,6 @@ namespace UnityEngine
 	public static partial class Handheld
 	{
 		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { Host.Record("PlayFullScreenMovie " + path + " " + controlMode); return true; }
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { Host.Record("PlayFullScreenMovie " + path + " " + controlMode + " " + scalingMode); return true; }
-		public static void Vibrate() => Host.Record("Vibrate");
 	}
 
 	public partial class AndroidJavaObject : IDisposable
@@ -268,7 +217,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { name = className; Host.Record("new " + className + Args(args)); }
 		protected static string Args(object[] args) => "(" + string.Join(", ", Array.ConvertAll(args ?? new object[0], a => a?.ToString() ?? "null")) + ")";
 		public T GetStatic<T>(string field) { Host.Record(name + "." + field); return Make<T>(name + "." + field); }
-		public T Get<T>(string field) { Host.Record(name + "." + field); return Make<T>(name + "." + field); }
 		public void Call(string method, params object[] args) => Host.Record(name + "." + method + Args(args));
 		public T Call<T>(string method, params object[] args) { Host.Record(name + "." + method + Args(args)); return Make<T>(name + "." + method + "()"); }
 		public void CallStatic(string method, params object[] args) => Host.Record(name + "." + method + Args(args));
@@ -284,13 +232,8 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -309,7 +252,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveListener(UnityAction call) => calls.Remove(call);
 		public void RemoveAllListeners() => calls.Clear();
 		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
 	}

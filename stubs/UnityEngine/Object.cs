@@ -12,9 +12,7 @@ namespace UnityEngine
 		internal bool destroyed;
 		string _name = string.Empty;
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
 		static bool IsNull(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) {
@@ -25,7 +23,7 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
-		public override int GetHashCode() => GetInstanceID();
+		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static Object Instantiate(Object original) => Clone.Make(original, null, false);
@@ -52,7 +50,6 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object =>
 			Host.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().Where(c => c).ToArray();
 	}
@@ -153,8 +150,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) => Host.AllObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -167,10 +162,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform) child.gameObject.BroadcastMessage(methodName, value, options);
 		}
 	}
 
@@ -194,7 +185,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
 		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.BroadcastMessage(methodName, value, options);
 	}
 
 	public partial class Behaviour : Component
@@ -219,13 +209,9 @@ namespace UnityEngine
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine((IEnumerator)Host.Invoke(this, methodName, null));
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in coroutines.ToArray()) if (c.routine == routine) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines.ToArray()) c.Stop(); }
-		public void Invoke(string methodName, float time) => Host.After(() => { if (this) Host.Call(this, methodName, null, false); }, time);
-		public void CancelInvoke() { }
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public partial class ScriptableObject : Object

@@ -9,15 +9,12 @@ namespace UnityEngine
 	public static partial class Time
 	{
 		public static float time { get; private set; }
-		public static float unscaledTime => time;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime => deltaTime;
 		public static float smoothDeltaTime => deltaTime;
 		public static float fixedDeltaTime { get; set; } = Host.FrameStep;
 		public static float timeScale { get; set; } = 1f;
 		public static float realtimeSinceStartup => time;
 		public static float timeSinceLevelLoad => time - levelLoad;
-		public static int frameCount => Host.Frame;
 		static float levelLoad;
 		internal static void Advance(float dt) { deltaTime = dt * timeScale; time += dt; }
 		internal static void LevelLoaded() => levelLoad = time;
@@ -30,11 +27,7 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
 		public static bool GetKey(KeyCode k) => held.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
-		public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
-		public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
-		public static bool anyKeyDown => down.Count > 0;
 		internal static void Press(KeyCode k) { if (held.Add(k)) down.Add(k); }
 		internal static void Release(KeyCode k) { if (held.Remove(k)) up.Add(k); }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
@@ -63,7 +56,6 @@ namespace UnityEngine
 		// Data folders come from the settings UNITY_PERSISTENT_DATA_PATH and UNITY_DATA_PATH, else folders under the working folder.
 		public static string persistentDataPath => Folder("UNITY_PERSISTENT_DATA_PATH", "persistent");
 		public static string dataPath => Folder("UNITY_DATA_PATH", "assets");
-		public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
 		static string Folder(string setting, string name) {
 			string p = Environment.GetEnvironmentVariable(setting);
 			if (string.IsNullOrEmpty(p)) p = Path.Combine(Directory.GetCurrentDirectory(), "data", name);
@@ -76,7 +68,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage => SystemLanguage.Korean;
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
-		public static bool isPlaying => true;
 		public static void OpenURL(string url) => Host.Record("OpenURL " + url);
 		public static void Quit() { Host.Record("Quit"); Host.QuitRequested = true; }
 		public static void RegisterLogCallback(LogCallback handler) => logHandlers = handler;
@@ -115,8 +106,6 @@ namespace UnityEngine
 				if (kv.Key.StartsWith("layer.") && kv.Value == name) return int.Parse(kv.Key.Substring(6));
 			return -1;
 		}
-		public static string LayerToName(int layer) => ProjectSettings.Get("layer." + layer, string.Empty);
-		public static int GetMask(params string[] names) => names.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | 1 << l);
 		public static implicit operator int(LayerMask m) => m.value;
 		public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 	}
@@ -125,12 +114,9 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Write(message, LogType.Log, Environment.StackTrace);
 		public static void Log(object message, Object context) => Log(message);
-		public static void LogWarning(object message) => Write(message, LogType.Warning, Environment.StackTrace);
 		public static void LogError(object message) => Write(message, LogType.Error, Environment.StackTrace);
 		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception e) => Write(e.GetType().Name + ": " + e.Message, LogType.Exception, e.StackTrace ?? string.Empty);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void Assert(bool condition) { if (!condition) Write("Assertion failed", LogType.Assert, Environment.StackTrace); }
 		public static bool Quiet { get; set; }
 		static void Write(object message, LogType type, string stack) {
 			string text = message == null ? "Null" : message.ToString();
@@ -178,9 +164,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int def = 0) => Values.TryGetValue(key, out string v) && int.TryParse(v, out int r) ? r : def;
 		public static float GetFloat(string key, float def = 0f) => Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float r) ? r : def;
 		public static string GetString(string key, string def = "") => Values.TryGetValue(key, out string v) ? v : def;
-		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 	}
 
 	public static partial class Resources

@@ -47,7 +47,6 @@ namespace UnityEngine
 		}
 		public Vector3 lossyScale => _parent == null ? localScale : Vector3.Scale(_parent.lossyScale, localScale);
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
 		public Vector3 forward => rotation * Vector3.forward;
@@ -61,7 +60,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * (p - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public void Translate(Vector3 t) => Translate(t, Space.Self);
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
@@ -87,19 +85,9 @@ namespace UnityEngine
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Vector3 target) {
-			Vector3 d = target - position;
-			rotation = Quaternion.AngleAxis(Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg, Vector3.forward);
-		}
 
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform root => _parent == null ? this : _parent.root;
-		public int GetSiblingIndex() => _parent == null ? 0 : _parent.children.IndexOf(this);
-		public void SetAsLastSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Add(this); } }
-		public void SetAsFirstSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Insert(0, this); } }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 
 		// Finds a direct child by name, or a descendant by a path of names separated by '/'.
 		public Transform Find(string n) {
@@ -110,7 +98,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) => Find(n);
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
 		// Hands this transform's values, place under its parent and children to t (AddComponent<RectTransform>).
@@ -126,10 +113,7 @@ namespace UnityEngine
 	public partial class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 }

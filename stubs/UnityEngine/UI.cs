@@ -11,7 +11,6 @@ namespace UnityEngine.UI
 	{
 		public Color color { get; set; } = Color.white;
 		public Material material { get; set; }
-		public bool raycastTarget { get; set; } = true;
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
@@ -19,19 +18,12 @@ namespace UnityEngine.UI
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 		public enum FillMethod { Horizontal = 0, Vertical = 1, Radial90 = 2, Radial180 = 3, Radial360 = 4 }
-		public enum OriginHorizontal { Left = 0, Right = 1 }
-		public enum OriginVertical { Bottom = 0, Top = 1 }
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
 		public FillMethod fillMethod { get; set; } = FillMethod.Radial360;
 		public int fillOrigin { get; set; }
 		public float fillAmount { get; set; } = 1f;
 		public bool fillClockwise { get; set; } = true;
-		public bool fillCenter { get; set; } = true;
-		public bool preserveAspect { get; set; }
-		public void SetNativeSize() {
-			if (sprite != null && rectTransform != null) rectTransform.sizeDelta = sprite.rect.size;
-		}
 	}
 
 	public partial class Text : Graphic
@@ -45,7 +37,6 @@ namespace UnityEngine.UI
 	public partial class InputField : Behaviour
 	{
 		public string text { get; set; } = string.Empty;
-		public Text textComponent { get; set; }
 	}
 
 	public partial class Canvas : Behaviour { }
@@ -53,12 +44,9 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-	public enum PointerButton { Left = 0, Right = 1, Middle = 2 }
 	public partial class PointerEventData
 	{
 		public Vector2 position { get; set; }
-		public PointerButton button { get; set; }
-		public int clickCount { get; set; } = 1;
 	}
 }
 
