@@ -6,8 +6,8 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using ChatServer;
-using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine;
 using Xunit;
 
 public class ChatTests : HostTest
@@ -24,7 +24,6 @@ public class ChatTests : HostTest
 		public bool Closed => c.GetStream().CopyToAsync(Stream.Null).Wait(5000);
 	}
 
-	static int FreePort() { var l = new TcpListener(IPAddress.Loopback, 0); l.Start(); int p = ((IPEndPoint)l.LocalEndpoint).Port; l.Stop(); return p; }
 
 	static Peer Join(int port, string nickAvatar, params string[] expect) {
 		var p = new Peer(port);
@@ -59,7 +58,7 @@ public class ChatTests : HostTest
 
 	[Fact]
 	public void ServerRelaysBetweenClients() {
-		int port = FreePort();
+		int port = PageServer.FreePort();
 		new ChatServer.Server(port);
 		Peer a = Join(port, "ann:0", "ADDUSER:0");
 		Peer b = Join(port, "ben:1", "USER:ann:0:0:0:1:0", "ADDUSER:1");
@@ -81,7 +80,7 @@ public class ChatTests : HostTest
 
 	[Fact]
 	public void ServerDropsBadLength() {
-		int port = FreePort();
+		int port = PageServer.FreePort();
 		new ChatServer.Server(port);
 		Peer a = Join(port, "ann:0", "ADDUSER:0"), b = Join(port, "ben:0", "USER:ann:0:0:0:1:0", "ADDUSER:0");
 		Peer c = Join(port, "cy:0", "USER:ann:0:0:0:1:0", "USER:ben:0:0:0:1:0", "ADDUSER:0");
@@ -94,7 +93,7 @@ public class ChatTests : HostTest
 
 	[Fact]
 	public void ClientJoinsChatsMovesAndLeaves() {
-		int port = FreePort();
+		int port = PageServer.FreePort();
 		new ChatServer.Server(port);
 		Peer b = Join(port, "bob:0", "ADDUSER:0");
 		ConnectServer cs = Client(port, out List<xxPlayer> users);

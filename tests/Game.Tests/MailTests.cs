@@ -1,7 +1,6 @@
 using System.IO;
 using System.Net;
 using System.Net.Mail;
-using System.Net.Sockets;
 using Stubs.Services;
 using Xunit;
 
@@ -41,10 +40,7 @@ public class MailTests : HostTest
 
 	[Fact]
 	public void RefusedConnectionThrowsSmtpException() {
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		xMail.smtpPort = ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
+		xMail.smtpPort = PageServer.FreePort();
 		Assert.Throws<SmtpException>(() => xMail.sendMail("player@game.example", "t", "m"));
 	}
 }

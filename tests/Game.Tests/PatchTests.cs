@@ -1,62 +1,22 @@
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading;
-using System.Threading.Tasks;
 using META;
 using SOLVITIX;
 using UnityEngine;
 using Xunit;
 
-// Serves files of a folder by the last part of the path; a closed gate holds the answers back.
-public sealed class PatchFileServer : IDisposable
-{
-	readonly HttpListener l = new HttpListener();
-	public readonly string Dir, Url;
-	public readonly ConcurrentDictionary<string, int> Hits = new ConcurrentDictionary<string, int>();
-	public readonly ManualResetEventSlim Gate = new ManualResetEventSlim(true);
-
-	public PatchFileServer(string dir) {
-		Directory.CreateDirectory(Dir = dir);
-		var t = new TcpListener(IPAddress.Loopback, 0); t.Start();
-		Url = "http://127.0.0.1:" + ((IPEndPoint)t.LocalEndpoint).Port + "/"; t.Stop();
-		l.Prefixes.Add(Url); l.Start();
-		Task.Run(async () => { while (l.IsListening) { var c = await l.GetContextAsync(); new Thread(() => Serve(c)).Start(); } });
-	}
-	void Serve(HttpListenerContext c) {
-		string n = Path.GetFileName(c.Request.Url.AbsolutePath);
-		Hits.AddOrUpdate(n, 1, (k, v) => v + 1);
-		Gate.Wait(5000);
-		string f = Path.Combine(Dir, n);
-		try {
-			if (File.Exists(f)) c.Response.OutputStream.Write(File.ReadAllBytes(f));
-			else c.Response.StatusCode = 404;
-			c.Response.Close();
-		} catch (Exception) { }
-	}
-	public void Put(string name, object data) {
-		if (data is string s) File.WriteAllText(Path.Combine(Dir, name), s);
-		else File.WriteAllBytes(Path.Combine(Dir, name), (byte[])data);
-	}
-	public int Count(string prefix) => Hits.Where(h => h.Key.StartsWith(prefix)).Sum(h => h.Value);
-	public void Dispose() { Gate.Set(); l.Close(); }
-}
-
 public class PatchTests : HostTest
 {
-	readonly PatchFileServer srv;
+	readonly PageServer srv = new PageServer();
 	readonly string local;
 	int done; bool? ok;
 	readonly List<PatchMgr.DownloadProgress> prog = new List<PatchMgr.DownloadProgress>();
 
 	public PatchTests() {
-		srv = new PatchFileServer(Path.Combine(dataDir, "srv"));
 		PatchMgr.URL = srv.Url + "patch/";
 		xFile.LOCAL_PATH = Application.persistentDataPath; xFile.LOCAL_PATH_ = local = xFile.LOCAL_PATH + "/";
 	}
@@ -153,11 +113,10 @@ public class PatchTests : HostTest
 public class MetaDataTests : HostTest
 {
 	static readonly string[] names = { "StageData", "RoundData", "CharData", "SkillData", "ItemData", "EffectData", "AssetData", "BackgroundData", "SoundData" };
-	readonly PatchFileServer srv;
+	readonly PageServer srv = new PageServer();
 	readonly List<string> msgs = new List<string>();
 
 	public MetaDataTests() {
-		srv = new PatchFileServer(Path.Combine(dataDir, "srv"));
 		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", srv.Url);
 		DATA.load_state_message = msgs.Add;
 	}
@@ -166,7 +125,7 @@ public class MetaDataTests : HostTest
 	void Serve(int itemVer, string item) {
 		srv.Put("export", "name,ver,url\n" + string.Join("\n", names.Select(n => $"{n},{(n == "ItemData" ? itemVer : 1)},https://sheets.example/t/{n}.csv")));
 		foreach (string n in names) srv.Put(n + ".csv", "id,name\n1," + item + "\n2,z\n");
-		srv.Hits.Clear();
+		srv.Requests.Clear();
 	}
 	void Load() {
 		msgs.Clear(); DATA.mList_SoundData = null;

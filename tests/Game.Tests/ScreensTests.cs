@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading.Tasks;
-using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine;
 using Xunit;
 
 public class ScreensProbe : MonoBehaviour
@@ -23,8 +19,7 @@ public class ScreensProbe : MonoBehaviour
 
 public class ScreensTests : HostTest
 {
-	readonly HttpListener http = new HttpListener();
-	string page = "";
+	readonly PageServer http = new PageServer();
 
 	public ScreensTests() {
 		xSystem.bLoaded = xSystem.bLogConsole = xSystem.bShowFPS = xSystem.bCanvasUIManager = false;
@@ -34,30 +29,15 @@ public class ScreensTests : HostTest
 	}
 
 	public override void Dispose() {
-		if (http.IsListening) http.Stop();
+		http.Dispose();
 		base.Dispose();
 	}
 
-	// The store page from a local server; null page answers 404.
-	void Serve() {
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
-		l.Stop();
-		http.Prefixes.Add(url);
-		http.Start();
-		Task.Run(() => {
-			while (http.IsListening) {
-				try {
-					HttpListenerContext c = http.GetContext();
-					byte[] b = Encoding.UTF8.GetBytes(page ?? "missing");
-					c.Response.StatusCode = page == null ? 404 : 200;
-					c.Response.OutputStream.Write(b, 0, b.Length);
-					c.Response.Close();
-				} catch (Exception) { }
-			}
-		});
-		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", url);
+	// The store page from a local server; a null page answers 404.
+	void Serve(string page) {
+		http.Pages.Clear();
+		if (page != null) http.Put("details", page);
+		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", http.Url);
 	}
 
 	static int Scene => SceneManager.GetActiveScene().buildIndex;
@@ -77,8 +57,7 @@ public class ScreensTests : HostTest
 
 	[Fact]
 	public void NewerStoreVersionShowsUpdatePopupThatOpensStore() {
-		Serve();
-		page = "<div><span class=\"htlgb\">1.0.2</span></div>";
+		Serve("<div><span class=\"htlgb\">1.0.2</span></div>");
 		BV_VersionChecker v = Checker();
 		Assert.True(v.PopupUpdate.activeSelf);
 		Assert.Equal(0, Scene);
@@ -88,16 +67,15 @@ public class ScreensTests : HostTest
 
 	[Fact]
 	public void SameOlderUnreadableOrNoStorePageGoesToGame() {
-		Serve();
 		foreach (string p in new[] { "<span class=\"htlgb\">1.0.1</span>", "<span class=\"htlgb\">1.0.0</span>", "<html>busy</html>", null, "offline" }) {
 			Host.Reset();
-			page = p;
+			Serve(p);
 			if (p == "offline") Host.SetReachability(NetworkReachability.NotReachable);
 			BV_VersionChecker v = Checker();
 			Assert.Equal(1, Scene);
 			Assert.False(v);
 		}
-		http.Stop();
+		http.Dispose();
 		Host.Reset();
 		Checker();
 		Assert.Equal(1, Scene);

@@ -1,9 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Firebase.Analytics;
 using Stubs.Services;
 using UnityEngine;
@@ -12,57 +8,34 @@ using Xunit;
 // The weather start screen (scene 0 as the start example builds it) with its pages served on 127.0.0.1, and network time.
 public class WeatherTests : HostTest
 {
-	readonly HttpListener http = new HttpListener();
+	readonly PageServer http = new PageServer();
 	readonly NtpServer ntp = new NtpServer(0);
-	readonly List<string> requests = new List<string>();
 	readonly string ntpServer = xNetworkTime.ntpServer;
 	readonly int ntpPort = xNetworkTime.ntpPort;
-	readonly Dictionary<string, string> pages = new Dictionary<string, string> {
-		["/rgn/townWetr.nhn"] = "<span>현재</span> <em>3.5<span>℃</span></em><dt>미세먼지</dt><dd class=\"dust\">좋음</dd>"
-			+ Day(-1, 20) + Day(6, 60) + Day(-3, 10) + Day(4, 0),
-		["/life/lifeNdx.nhn"] = Life(65),
-		["/kma/kma_past.html"] = "<li>30일 최저기온 : 1.5℃ 최고기온 : 6.0℃ 일강수량 : 0.0mm</li>\n<li>31일 최저기온 : -2.5℃ 최고기온 : 4.5℃ 일강수량 : 1.5mm</li>"
-	};
 	main screen;
 
 	static string Day(int t, int rain) => "<span class=\"temp\">" + t + "</span> <strong>" + rain + "</strong>%";
 	static string Life(int index) => "<dt>불쾌지수</dt><dd><span>" + index + "</span></dd>";
 
 	public WeatherTests() {
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		http.Prefixes.Add(url + "/");
-		http.Start();
-		Serve();
-		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", url);
+		http.Put("townWetr.nhn", "<span>현재</span> <em>3.5<span>℃</span></em><dt>미세먼지</dt><dd class=\"dust\">좋음</dd>"
+			+ Day(-1, 20) + Day(6, 60) + Day(-3, 10) + Day(4, 0));
+		http.Put("lifeNdx.nhn", Life(65));
+		http.Put("kma_past.html", "<li>30일 최저기온 : 1.5℃ 최고기온 : 6.0℃ 일강수량 : 0.0mm</li>\n<li>31일 최저기온 : -2.5℃ 최고기온 : 4.5℃ 일강수량 : 1.5mm</li>");
+		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", http.Url);
 		xNetworkTime.ntpServer = "127.0.0.1";
 		xNetworkTime.ntpPort = ntp.Port;
 		FirebaseAnalytics.Events.Clear();
 	}
 
 	public override void Dispose() {
-		http.Close();
+		http.Dispose();
 		ntp.Dispose();
 		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", null);
 		xNetworkTime.ntpServer = ntpServer;
 		xNetworkTime.ntpPort = ntpPort;
 		main.bReadyToReload = false;
 		base.Dispose();
-	}
-
-	async void Serve() {
-		try {
-			while (true) {
-				HttpListenerContext c = await http.GetContextAsync();
-				requests.Add(c.Request.RawUrl);
-				pages.TryGetValue(c.Request.Url.AbsolutePath, out string page);
-				c.Response.StatusCode = page == null ? 404 : 200;
-				c.Response.OutputStream.Write(Encoding.UTF8.GetBytes(page ?? ""));
-				c.Response.Close();
-			}
-		} catch (Exception) { }
 	}
 
 	void At(int y, int m, int d, int h) => ntp.Clock = () => new DateTime(y, m, d, h, 0, 0, DateTimeKind.Local);
@@ -94,7 +67,7 @@ public class WeatherTests : HostTest
 		Load();
 		Host.Run(2);
 		Assert.StartsWith("인터넷이 연결되지 않아\n빅데이터 서버에 접속 할 수 없습니다.\n\n재접속 시도중", screen.text_system.TEXT);
-		Assert.Empty(requests);
+		Assert.Empty(http.Requests);
 		Host.SetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
 		Assert.True(Host.RunUntil(() => screen.td_r2.TEXT != "", 10));
 		Assert.Equal("", screen.td_msmz_b.TEXT + screen.td_bkzs_b.TEXT);
@@ -102,7 +75,7 @@ public class WeatherTests : HostTest
 		Assert.Equal("※ 현재 기온은 3.5℃ 입니다.", screen.td_cm.TEXT);
 		Host.Run(4.3f);
 		Assert.Equal("※ 어제보다 기온이 1.5℃ 높습니다.", screen.td_cm.TEXT);
-		Assert.Equal(new[] { "/rgn/townWetr.nhn", "/life/lifeNdx.nhn?cityRgnCd=CT001000", "/kma/kma_past.html?sYear=2024&sMonth=12" }, requests);
+		Assert.Equal(new[] { "/rgn/townWetr.nhn", "/life/lifeNdx.nhn?cityRgnCd=CT001000", "/kma/kma_past.html?sYear=2024&sMonth=12" }, http.Requests);
 		Assert.Equal("text_date: 2025-1-1 (수요일)\nyd_t1: -2.5℃\nyd_t2: 4.5℃\nyd_r1: 강수량  1.5 mm\ntd_t1: -1℃\ntd_t2: 6℃\ntd_r1: 20%\ntd_r2: 60%"
 			+ "\ntd_msmz_b: 미세먼지 : 좋음\ntd_bkzs_b: 불쾌지수 : 나쁨\ntm_t1: -3℃\ntm_t2: 4℃\ntm_r1: 10%\ntm_r2: 0%", WeatherScene.Texts(screen));
 		Assert.Equal("     20%|좋음|나쁨|", screen.td_r1.TEXT + "|" + screen.td_msmz.TEXT + "|" + screen.td_bkzs.TEXT + "|" + screen.text_system.TEXT);
@@ -113,9 +86,9 @@ public class WeatherTests : HostTest
 	[Fact]
 	public void PagesWithoutMarkersLeaveTheDefaultsAndYesterdayFallsBackOnToday() {
 		At(2024, 3, 1, 15);
-		foreach (string p in pages.Keys.ToArray()) pages[p] = "<html></html>";
+		foreach (string p in http.Pages.Keys.ToArray()) http.Put(p, "<html></html>");
 		Launch();
-		Assert.Equal("/kma/kma_past.html?sYear=2024&sMonth=02", requests.Last());
+		Assert.Equal("/kma/kma_past.html?sYear=2024&sMonth=02", http.Requests.Last());
 		Assert.Equal("0℃|     0%|미세먼지 : |불쾌지수 : |", screen.td_t1.TEXT + "|" + screen.td_r1.TEXT + "|" + screen.td_msmz_b.TEXT + "|" + screen.td_bkzs_b.TEXT + "|" + screen.td_cm.TEXT);
 		// Not read: yesterday (February of an even year) is today's 0 plus 0.21 (low) and 0.23 (high).
 		Assert.Equal(0.21f, screen._yd_t1, 4);
@@ -126,7 +99,7 @@ public class WeatherTests : HostTest
 	public void DiscomfortIndexFallsInBandsOfTwenty() {
 		At(2025, 6, 15, 9);
 		foreach (var (index, band) in new[] { (80, "매우나쁨"), (79, "나쁨"), (60, "나쁨"), (59, "괜찮아요!"), (40, "괜찮아요!"), (39, "좋아요!"), (20, "좋아요!"), (19, "넘좋아요!") }) {
-			pages["/life/lifeNdx.nhn"] = Life(index);
+			http.Put("lifeNdx.nhn", Life(index));
 			Load();
 			Assert.True(Host.RunUntil(() => screen._td_bkzs != "", 5));
 			Assert.Equal(band, screen._td_bkzs);
