@@ -1,8 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // Interface builders: roadmap texts, the UI manager's images and gauges, text layers and the log panel.

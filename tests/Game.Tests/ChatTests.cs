@@ -6,8 +6,8 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using ChatServer;
-using UnityEngine.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class ChatTests : HostTest
@@ -23,7 +23,6 @@ public class ChatTests : HostTest
 		public string Recv() => Encoding.UTF8.GetString(r.ReadBytes(r.ReadInt16() - 2));
 		public bool Closed => c.GetStream().CopyToAsync(Stream.Null).Wait(5000);
 	}
-
 
 	static Peer Join(int port, string nickAvatar, params string[] expect) {
 		var p = new Peer(port);

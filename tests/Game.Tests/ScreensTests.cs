@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class ScreensProbe : MonoBehaviour
