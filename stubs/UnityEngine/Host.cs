@@ -15,7 +15,7 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Behaviour> behaviours = new List<Behaviour>();
 		static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
-		static readonly List<(Action act, int frame, float at)> later = new List<(Action, int, float)>();
+		static readonly List<(Action act, int frame)> later = new List<(Action, int)>();
 		static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static (int index, LoadSceneMode mode)? sceneToLoad;
@@ -43,9 +43,7 @@ namespace UnityEngine
 		internal static void Register(GameObject g) => objects.Add(g);
 
 		// Runs the action after the given number of frame steps.
-		public static void Later(Action action, int frames = 1) => later.Add((action, Frame + frames, -1));
-		// Runs the action once the simulated clock has advanced by the given seconds.
-		public static void After(Action action, float seconds) => later.Add((action, -1, Time.time + seconds));
+		public static void Later(Action action, int frames = 1) => later.Add((action, Frame + frames));
 
 		// One frame: input edges, Start, FixedUpdate, Update, coroutines, LateUpdate, timers, destruction, scene load.
 		public static void Step() {
@@ -63,7 +61,7 @@ namespace UnityEngine
 			Coroutine.RunFrame();
 			Each("LateUpdate");
 			foreach (var l in later.ToArray()) {
-				if ((l.frame >= 0 && l.frame <= Frame) || (l.frame < 0 && l.at <= Time.time + 1e-6f)) {
+				if (l.frame <= Frame) {
 					later.Remove(l);
 					l.act();
 				}
@@ -124,7 +122,7 @@ namespace UnityEngine
 		public static void SetReachability(NetworkReachability r) => Application.internetReachability = r;
 		static void Broadcast(string method, object arg) {
 			foreach (Behaviour b in behaviours.ToArray())
-				if (b is MonoBehaviour mb && mb.isActiveAndEnabled) Call(mb, method, arg, true);
+				if (b is MonoBehaviour mb && mb.isActiveAndEnabled) Call(mb, method, arg);
 		}
 
 		// Life cycle.
@@ -212,9 +210,8 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		internal static bool Call(MonoBehaviour mb, string method, object arg, bool any) {
-			MethodInfo m = Find(mb.GetType(), method, arg != null);
-			if (m == null) return false;
+		internal static bool Call(MonoBehaviour mb, string method, object arg) {
+			if (Find(mb.GetType(), method, arg != null) == null) return false;
 			Invoke(mb, method, arg);
 			return true;
 		}

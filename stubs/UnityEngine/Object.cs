@@ -158,7 +158,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (Component c in components.ToArray()) {
 				if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-				received |= Host.Call(mb, methodName, value, true);
+				received |= Host.Call(mb, methodName, value);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
