@@ -37,7 +37,11 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, string name, Action build) => scenes[index] = (name, build);
 		public static void RegisterResource(string path, Object obj) => resources[path] = obj;
-		internal static Object LoadResource(string path) => resources.TryGetValue(path, out Object o) ? o : null;
+		// What the host registered, else the project's prefab file, loaded once.
+		internal static Object LoadResource(string path) {
+			if (!resources.TryGetValue(path, out Object o)) resources[path] = o = LoadPrefab(path);
+			return o;
+		}
 
 		internal static IEnumerable<GameObject> AllObjects() => objects.Where(g => !g.destroyed).ToArray();
 		internal static void Register(GameObject g) => objects.Add(g);

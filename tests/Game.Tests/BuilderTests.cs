@@ -34,18 +34,6 @@ public class BuilderTests : HostTest
 	[Fact]
 	public void RoadmapBuildsFramesImagesSlicesButtonsSpineAndList() {
 		xResource.init();
-		var bp = new GameObject("button");
-		var xb = bp.AddComponent<xButton>();
-		xb.on = new[] { Kid(bp, "up", typeof(RectTransform)) };
-		xb.down = new[] { Kid(bp, "dw") };
-		xb.off = new[] { Kid(bp, "off") };
-		xb._text = Label(bp);
-		Host.RegisterResource("UI/button", bp);
-		var lv = new GameObject("ListView").AddComponent<xListView>();
-		lv.mask_t = lv.mask_b = lv.mask_l = lv.mask_r = Kid(lv.gameObject, "mask", typeof(BoxCollider)).GetComponent<BoxCollider>();
-		lv.base_item = Kid(lv.gameObject, "base").transform;
-		Host.RegisterResource("UI/View/ListView", lv.gameObject);
-		Host.RegisterResource("baseSpineObject", new GameObject("sk").AddComponent<Spine.Unity.SkeletonAnimation>().gameObject);
 		string sp = xFile.LOCAL_PATH_ + "builder/";
 		Png(sp + "hero.png", 8, 8);
 		File.WriteAllText(sp + "hero.atlas", "hero.png");
@@ -55,7 +43,7 @@ public class BuilderTests : HostTest
 		xResourceObject r = xResource.Load("shop", string.Join("\n",
 			"// the shop", "shop frame", "\tbg img 1 2 " + a, "\t\thide", "  ", "\tbox slice 0 -1 " + a + " 2 1 3 4 5 6",
 			"\tbuy button 1 0", "\t\tBTN_UP img 0 0 " + b, "\t\tBTN_DW img 0 0 " + b, "\t\tBTN_OFF img 0 0 " + b,
-			"\thero ani 0 0 builder hero idle:2", "\tcaption text 0 0",
+			"\thero ani 0 0 builder hero idle:2", "\tcaption text 0 0", "\tok check 2 0", "\tpick radio 3 0",
 			"\trows list 0 -2 3 4", "\t\trow1 frame", "\t\trow2 frame", "\ttail frame"));
 		Directory.Delete(sp, true);
 
@@ -77,6 +65,7 @@ public class BuilderTests : HostTest
 		Assert.False(buy.down[0].activeSelf || buy.off[0].activeSelf || buy._text.gameObject.activeSelf);
 		Assert.Equal(new Vector3(3000, 1000, 1), buy.GetComponent<BoxCollider>().size);
 		Assert.False(r.item.ContainsKey("BTN_UP") || r.item.ContainsKey("caption"));
+		Assert.Equal(new[] { "ok", "pick" }, new[] { r.btn("ok"), r.btn("pick") }.Select(c => c.GetComponentInChildren<TextMesh>().text));
 		Host.Step();
 		Assert.Equal(new[] { "label", "BTN_UP", "BTN_DW", "BTN_OFF" }, buy.transform.Cast<Transform>().Select(t => t.name));
 		int clicks = 0;
@@ -187,8 +176,6 @@ public class BuilderTests : HostTest
 
 	[Fact]
 	public void SpineLoadsPagesAndQueuesAnimationLists() {
-		Host.RegisterResource("baseSpineObject", new GameObject("sk").AddComponent<Spine.Unity.SkeletonAnimation>().gameObject);
-		Host.RegisterResource("baseSpineObjectUI", new GameObject("ui").AddComponent<Spine.Unity.SkeletonGraphic>().gameObject);
 		string d = dataDir + "/sp/";
 		Png(d + "hero.png", 8, 8);
 		File.WriteAllText(d + "hero.atlas", "hero.png");

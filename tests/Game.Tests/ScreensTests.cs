@@ -123,7 +123,6 @@ public class ScreensTests : HostTest
 	[Fact]
 	public void SystemStartsOnceWithSoundLogFpsAndCanvas() {
 		xSystem.bLogConsole = xSystem.bShowFPS = xSystem.bCanvasUIManager = true;
-		Host.RegisterResource("xSystem/xCanvas", new GameObject("canvasPrefab"));
 		var sys = new GameObject("xSystem").AddComponent<xSystem>();
 		var log = new GameObject("log");
 		log.SetActive(false);

@@ -31,14 +31,13 @@ public class ViewsTests : HostTest
 	static void Mouse(float y, float x = 0) => Host.SetMousePosition(new Vector3(640 + x * 72, 360 + y * 72, 0));
 	static float Y(xScroll s) => s.contents.localPosition.y;
 
-	// The "UI/View/ListView" prefab with its hidden row template and pool.
-	static void ListPrefab(System.Func<Transform, xListViewItem> row) {
-		var lv = Panel<xListView>();
-		lv.hide = Go("hide", lv.transform).transform;
-		lv.hide.gameObject.SetActive(false);
-		lv.base_item = row(lv.transform).transform;
+	// The project's list view with a game's own hidden row template, and the main camera.
+	static xListView List(System.Func<Transform, xListViewItem> row, float w, float h) {
+		Go("cam").AddComponent<Camera>().tag = "MainCamera";
+		xListView lv = xListView.create(0, 0, w, h);
+		lv.setBaseItem(row(lv.transform).gameObject);
 		lv.base_item.gameObject.SetActive(false);
-		Host.RegisterResource("UI/View/ListView", lv.gameObject);
+		return lv;
 	}
 	static xListViewItem RoomRow(Transform p) {
 		var r = Go("room", p).AddComponent<xListViewItemRoom>();
@@ -56,8 +55,7 @@ public class ViewsTests : HostTest
 
 	[Fact]
 	public void ListViewShowsRoomRowsAndAddsRowsWhileScrolling() {
-		ListPrefab(RoomRow);
-		xListView lv = xListView.create(0, 0, 2, 1);
+		xListView lv = List(RoomRow, 2, 1);
 		Host.Step(); Host.Step();
 		lv.init_body<xListViewItemRoom>(true, 20, (it, i) => ((xListViewItemRoom)it).setItem(i, new RoomData { name = "room" + i, user_cnt = i, isLock = i == 1 }), 0, 0, 2, 1, 1, 0.25f);
 		// 1 / 0.25 visible lines plus two are laid out; the pool keeps one more.
@@ -83,9 +81,7 @@ public class ViewsTests : HostTest
 
 	[Fact]
 	public void ListViewLaysOutTextRowsByLineAndReusesItsPool() {
-		Assert.Null(xListView.create(0, 0, 1, 1));
-		ListPrefab(TextRow);
-		xListView lv = xListView.create(0, 0, 1, 1);
+		xListView lv = List(TextRow, 1, 1);
 		Host.Step();
 		lv.init_body(false, 5, (it, i) => {
 			var t = (xListViewItemText)it;
