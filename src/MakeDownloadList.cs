@@ -32,8 +32,7 @@ public class MakeDownloadList : MonoBehaviour
             string[] readtxt = readall.Split('\n');
             int      cnt     = -1;
 
-            int.TryParse(readtxt[0].Trim(), out cnt);
-            if (cnt > -1)
+            if (int.TryParse(readtxt[0].Trim(), out cnt) && cnt > -1)
             {
                 int index = -1;
                 for (int i = 1; i < readtxt.Length; ++i)

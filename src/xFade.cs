@@ -88,6 +88,7 @@ public class xFade : MonoBehaviour
 
 		bFading = false;
 		isFade = true;
+		if (fade_camera.activeSelf == false) fade_camera.SetActive(true);
 		Color c = fade_object.GetComponent<SpriteRenderer>().color;
 		fade_object.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, 1);
 	}

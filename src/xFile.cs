@@ -58,6 +58,8 @@ public class xFile
                     }
                 }
             }
+            if (currentPosition >= fs.Length && lineBuffer.Count > 0)
+                lines.Add(Encoding.UTF8.GetString(lineBuffer.ToArray()));
         }
         return lines;
     }

@@ -23,9 +23,10 @@ public class xSystem : MonoBehaviour
     public static xText txtSceneName = null;
     //-------------------------------------------------------------------------
     public static Action onLoaded = null;
+    static string onLoadedName = null;
     public static void onSceneLoaded(Scene scene, LoadSceneMode mode) {
-        if (scene.name.CompareTo(scene.name) == 0)
-            if (onLoaded != null) onLoaded();
+        if (scene.name.CompareTo(onLoadedName) == 0)
+            if (onLoaded != null) { Action a = onLoaded; onLoaded = null; a(); }
     }
 
     public static void LoadScene(int sceneIndex, bool bAdditive = false) {
@@ -36,6 +37,7 @@ public class xSystem : MonoBehaviour
         if (_onLoaded != null)
         {
             onLoaded = _onLoaded;
+            onLoadedName = name;
             SceneManager.sceneLoaded -= onSceneLoaded;
             SceneManager.sceneLoaded += onSceneLoaded;
         }

@@ -56,8 +56,8 @@ public class xTimer : MonoBehaviour
 		// Real time ignores Time.timeScale, so pauses do not affect measurements.
 		timeStamp.Add(Time.realtimeSinceStartup);
 
-		// Returns the new count, so the first stamp returns 1.
-		return timeStamp.Count;
+		// Returns the new stamp's index, so the first stamp returns 0.
+		return timeStamp.Count - 1;
 	}
 	
 	public static float Check(int id = -1)

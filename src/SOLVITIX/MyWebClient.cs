@@ -62,7 +62,7 @@ namespace SOLVITIX
 
             // The target directory must exist before DownloadFileAsync writes to LOCAL_PATH_ plus
             // the file name.
-            xFile.CheckDir(_filename);
+            xFile.CheckDirLocal(_filename);
 
             base.DownloadFileAsync(new Uri(_url), xFile.LOCAL_PATH_ + _filename);
 

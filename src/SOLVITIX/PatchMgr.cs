@@ -98,7 +98,10 @@ namespace SOLVITIX
                 StopAllCoroutines();
 
                 if (mOnVersionCheck != null)
+                {
+                    FileDownloader.Instance.Cancel();
                     mOnVersionCheck(-1, 0, 0);
+                }
 
                 if (mOnDownloaded != null)
                 {

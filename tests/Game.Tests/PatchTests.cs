@@ -53,7 +53,7 @@ public class PatchTests : HostTest
 	[Fact]
 	public void DownloadRunsTenAtOnceAndCompletesOnce() {
 		string list = "file,size";
-		for (int i = 0; i < 12; i++) { srv.Put("f" + i, new byte[100 + i]); list += "\nf" + i + "," + (100 + i); }
+		for (int i = 0; i < 12; i++) { srv.Put("f" + i, new byte[100 + i]); list += "\nlvl/f" + i + "," + (100 + i); }
 		Assert.Equal((12, 1266L, 1266L), Check(list));
 		srv.Gate.Reset();
 		Download();
@@ -64,7 +64,7 @@ public class PatchTests : HostTest
 		Finish();
 		Assert.Equal((1, true, 12), (done, ok, srv.Count("f")));
 		Assert.Equal(1266L, prog.Max(p => p.currSize));
-		Assert.All(Enumerable.Range(0, 12), i => Assert.Equal(100 + i, new FileInfo(local + "f" + i).Length));
+		Assert.All(Enumerable.Range(0, 12), i => Assert.Equal(100 + i, new FileInfo(local + "lvl/f" + i).Length));
 	}
 
 	[Fact]
@@ -85,6 +85,15 @@ public class PatchTests : HostTest
 	[Fact]
 	public void FailuresAndPauseReportOnce() {
 		Assert.Equal((-1, 0L, 0L), Check(null));
+		var got = new List<(int, long, long)>();
+		srv.Put("check_list.csv", "file,size\nok.bin,1");
+		srv.Gate.Reset();
+		PatchMgr.Instance.VersionCheck((n, d, t) => got.Add((n, d, t)));
+		Assert.True(Host.RunUntil(() => srv.Count("check") == 2, 30, 2));
+		Host.SendPause(true);
+		srv.Gate.Set();
+		Host.RunUntil(() => false, 0.5f, 2);
+		Assert.Equal(new[] { (-1, 0L, 0L) }, got);
 
 		srv.Put("ok.bin", "x");
 		Check("file,size\nok.bin,1\ngone.bin,1");

@@ -166,9 +166,16 @@ public class ScreensTests : HostTest
 		Host.Step();
 		Assert.True(GameObject.Find("b") != null && GameObject.Find("c") != null);
 		xSystem.LoadScene("a", false, () => loaded++);
+		Host.LoadSceneNow(1, LoadSceneMode.Additive);
+		Assert.Equal(0, loaded);
 		Host.Step();
 		Assert.Equal(1, loaded);
 		Assert.True(GameObject.Find("a") != null && GameObject.Find("c") == null);
+		xSystem.LoadScene("b");
+		Host.Step();
+		xSystem.LoadScene(2);
+		Host.Step();
+		Assert.Equal(1, loaded);
 	}
 
 	static float Alpha => xFade.r.color.a;
@@ -201,6 +208,10 @@ public class ScreensTests : HostTest
 		Assert.True(Alpha == 1 && xFade.isFade && !xFade.b.enabled);
 		xFade.setBlack();
 		Assert.True(xFade.b.enabled);
+		xFade.hide();
+		Host.Run(0.4f);
+		xFade.setBlack();
+		Assert.True(xFade.fade_camera.activeSelf);
 		xFade.hide();
 		Host.Step();
 		xFade.showBlack();

@@ -49,9 +49,9 @@ public class UtilitiesTests : HostTest
 	public void StampCheckAndCheckLogMeasureRealTime() {
 		xTimer.timeStamp.Clear();
 		Assert.Throws<ArgumentOutOfRangeException>(() => xTimer.Check());
-		Assert.Equal(1, xTimer.Stamp());
+		Assert.Equal(0, xTimer.Stamp());
 		Host.Run(0.5f);
-		Assert.Equal(2, xTimer.Stamp());
+		Assert.Equal(1, xTimer.Stamp());
 		Host.Run(0.25f);
 		Assert.Equal(0.75f, xTimer.Check(0), 3);
 		Assert.Equal(0.25f, xTimer.Check(), 3);
@@ -279,6 +279,8 @@ public class UtilitiesTests : HostTest
 		Assert.Equal(new[] { "ab", "한글", "ef" }, x.ReadBigFile(f, 2));
 		Assert.Equal(new[] { "한글" }, x.ReadBigFile(f, 4, 3, 10));
 		Assert.Equal(new[] { "ab", "한글" }, x.ReadBigFile(f, 64, -5, 10));
+		File.WriteAllText(f, "alpha\nbeta\ngamma");
+		Assert.Equal(new[] { "alpha", "beta", "gamma" }, x.ReadBigFile(f, 4));
 	}
 
 	[Fact]
@@ -306,5 +308,8 @@ public class UtilitiesTests : HostTest
 		File.WriteAllText(tree, "1\r\n1,t");
 		MakeDownloadList.make(false, from, to, "dl", "r");
 		Assert.Equal("2\r\n1,t\r\n3,dl", File.ReadAllText(tree));
+		File.WriteAllText(tree, "3,download1\r\n4,download3");
+		MakeDownloadList.make(false, from, to, "dl", "r");
+		Assert.Equal("3,download1\r\n4,download3", File.ReadAllText(tree));
 	}
 }
