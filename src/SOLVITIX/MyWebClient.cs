@@ -91,7 +91,7 @@ namespace SOLVITIX
 
         void OnDownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            // Runs on a worker thread; the coroutine reads the value on its next poll.
+            // Runs on the main thread between frames; the coroutine reads the value on its next poll.
             mTotalByte = e.BytesReceived;
         }
 

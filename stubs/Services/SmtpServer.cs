@@ -1,4 +1,4 @@
-// Stands in for a mail provider's submission server: ESMTP with STARTTLS and AUTH on 127.0.0.1, saving each message as <mailDir>/<n>.eml.
+// Stands in for a mail provider's submission server: ESMTP with STARTTLS and AUTH of one account on 127.0.0.1, saving each message as <mailDir>/<n>.eml.
 using System;
 using System.IO;
 using System.Net;
@@ -15,14 +15,16 @@ namespace Stubs.Services
 	public sealed class SmtpServer : IDisposable
 	{
 		readonly TcpListener listener;
-		readonly string mailDir;
+		readonly string mailDir, user, password;
 
 		public X509Certificate2 Certificate { get; }
 		public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
 
-		public SmtpServer (int port, string mailDir)
+		public SmtpServer (int port, string mailDir, string user, string password)
 		{
 			this.mailDir = mailDir;
+			this.user = user;
+			this.password = password;
 			Directory.CreateDirectory (mailDir);
 			// Self-signed CN=localhost; the PFX round trip gives SslStream a usable private key on Linux.
 			using (var rsa = RSA.Create (2048)) {
@@ -63,6 +65,7 @@ namespace Stubs.Services
 					}
 					Say ("220 localhost ESMTP");
 					string line;
+					bool authed = false;
 					while ((line = r.ReadLine ()) != null) {
 						string[] w = line.Split (' ');
 						switch (w[0].ToUpperInvariant ()) {
@@ -77,12 +80,18 @@ namespace Stubs.Services
 							r = new StreamReader (s);
 							break;
 						case "AUTH":
-							// Any login is accepted: LOGIN takes user and password, PLAIN one blob; an initial response counts as the first.
-							for (int n = (w[1].ToUpperInvariant () == "LOGIN" ? 2 : 1) - (w.Length - 2); n > 0; n--) {
-								Say ("334 ");
-								r.ReadLine ();
+							// LOGIN takes user and password, PLAIN one blob ("\0user\0password"); an initial response counts as the first.
+							string said = string.Empty;
+							for (int n = w[1].ToUpperInvariant () == "LOGIN" ? 2 : 1, i = 2; n > 0; n--, i++) {
+								if (i >= w.Length)
+									Say ("334 ");
+								said += "\0" + Encoding.UTF8.GetString (Convert.FromBase64String (i < w.Length ? w[i] : r.ReadLine ()));
 							}
-							Say ("235 Authentication successful");
+							authed = said.EndsWith ("\0" + user + "\0" + password);
+							Say (authed ? "235 Authentication successful" : "535 Authentication credentials invalid");
+							break;
+						case "MAIL":
+							Say (authed ? "250 OK" : "530 Authentication required");
 							break;
 						case "DATA":
 							Say ("354 End data with <CR><LF>.<CR><LF>");
@@ -96,7 +105,7 @@ namespace Stubs.Services
 						case "QUIT":
 							Say ("221 Bye");
 							return;
-						default:	// HELO, MAIL FROM, RCPT TO, RSET, NOOP
+						default:	// HELO, RCPT TO, RSET, NOOP
 							Say ("250 OK");
 							break;
 						}

@@ -2,9 +2,11 @@
 // the tests build objects, register scenes and resources, then step frames on a simulated clock.
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -19,6 +21,7 @@ namespace UnityEngine
 		static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
 		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static (int index, LoadSceneMode mode)? sceneToLoad;
+		static readonly FrameContext context = new FrameContext();
 		public static bool QuitRequested { get; internal set; }
 		public static int Frame { get; private set; }
 		// What the device and OS hooks were asked, in order.
@@ -31,6 +34,18 @@ namespace UnityEngine
 			scenes.Clear(); resources.Clear(); Recorded.Clear();
 			sceneToLoad = null; QuitRequested = false; Frame = 0;
 			Time.Reset(); Input.Reset(); Coroutine.Reset(); PlayerPrefs.Reload(); SceneManager.Reset(); Application.Reset();
+			SynchronizationContext.SetSynchronizationContext(context);
+		}
+
+		// The engine's main-thread context: callbacks posted from other threads (WebClient's events) run at the next
+		// step, in order. Reset and Step make it current on their thread, so downloads started there post to it.
+		sealed class FrameContext : SynchronizationContext
+		{
+			readonly ConcurrentQueue<(SendOrPostCallback d, object state)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+			public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
+			internal void Run() {
+				for (int n = posted.Count; n > 0 && posted.TryDequeue(out var p); n--) p.d(p.state);
+			}
 		}
 
 		public static void Record(string what) { Recorded.Add(what); Console.WriteLine("[device] " + what); }
@@ -47,6 +62,7 @@ namespace UnityEngine
 
 		// One frame: input edges, Start, FixedUpdate, Update, coroutines, LateUpdate, timers, destruction, scene load.
 		public static void Step() {
+			SynchronizationContext.SetSynchronizationContext(context);
 			Frame++;
 			Time.Advance(FrameStep);
 			foreach (Behaviour b in behaviours.ToArray()) {
@@ -58,6 +74,7 @@ namespace UnityEngine
 			}
 			Each("FixedUpdate");
 			Each("Update");
+			context.Run();
 			Coroutine.RunFrame();
 			Each("LateUpdate");
 			foreach (var l in later.ToArray()) {

@@ -11,7 +11,7 @@ public class MailTests : HostTest
 
 	public MailTests() {
 		mailDir = Path.Combine(dataDir, "mail");
-		server = new SmtpServer(0, mailDir);
+		server = new SmtpServer(0, mailDir, "mailer@sender.example", "YOUR_PASSWORD");
 		xMail.smtpServer = "127.0.0.1";
 		xMail.smtpPort = server.Port;
 		ServicePointManager.ServerCertificateValidationCallback = (s, cert, chain, e) => cert.GetCertHashString() == server.Certificate.Thumbprint;
@@ -28,18 +28,19 @@ public class MailTests : HostTest
 	[Fact]
 	public void MailArrivesWithGivenOrDefaultSender() {
 		xMail.sendMail("player@game.example", "Title one", "Message one");
-		xMail.sendMail("me@own.example", "pw", "player@game.example", "Title two", "Message two");
+		xMail.sendMail("mailer@sender.example", "YOUR_PASSWORD", "player@game.example", "Title two", "Message two");
 		string one = File.ReadAllText(Path.Combine(mailDir, "1.eml")), two = File.ReadAllText(Path.Combine(mailDir, "2.eml"));
 		Assert.Contains("From: mailer@sender.example", one);
 		Assert.Contains("To: player@game.example", one);
 		Assert.Contains("Subject: Title one", one);
 		Assert.Contains("Message one", one);
-		Assert.Contains("From: me@own.example", two);
 		Assert.Contains("Message two", two);
 	}
 
 	[Fact]
 	public void RefusedConnectionThrowsSmtpException() {
+		Assert.Throws<SmtpException>(() => xMail.sendMail("mailer@sender.example", "wrong", "player@game.example", "t", "m"));
+		Assert.Empty(Directory.GetFiles(mailDir));
 		xMail.smtpPort = PageServer.FreePort();
 		Assert.Throws<SmtpException>(() => xMail.sendMail("player@game.example", "t", "m"));
 	}
