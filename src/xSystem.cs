@@ -26,7 +26,13 @@ public class xSystem : MonoBehaviour
     static string onLoadedName = null;
     public static void onSceneLoaded(Scene scene, LoadSceneMode mode) {
         if (scene.name.CompareTo(onLoadedName) == 0)
-            if (onLoaded != null) { Action a = onLoaded; onLoaded = null; a(); }
+            if (onLoaded != null)
+            {
+                // Once: a later load does not call it again.
+                Action _onLoaded = onLoaded;
+                onLoaded = null;
+                _onLoaded();
+            }
     }
 
     public static void LoadScene(int sceneIndex, bool bAdditive = false) {
