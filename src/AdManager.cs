@@ -193,13 +193,16 @@ public class AdManager : MonoBehaviour
 
     public void interstitialAdshow()
     {
-        if (interstitialAd.IsLoaded())
+        if (interstitialAd != null && interstitialAd.IsLoaded())
         {
             interstitialAd.Show();
         }
         else
         {
-            // If not loaded yet, this call only starts a new load and shows nothing.
+            // If none is loaded yet, this call only replaces the pending ad with a new load and
+            // shows nothing.
+            if (interstitialAd != null)
+                interstitialAd.Destroy();
             RequestinterstitialAdAd();
         }
     }

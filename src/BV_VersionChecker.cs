@@ -36,6 +36,7 @@ public class BV_VersionChecker : MonoBehaviour
         yield return www;
 
         string ver = www.data;
+        www.Dispose();
         bool bError = false;
 
         // Finds the store page's first span of this class whose text starts "1.", so only versions
@@ -63,14 +64,13 @@ public class BV_VersionChecker : MonoBehaviour
 
         if (bError == false)
         {
-            int intVer_App;
-            int intVer_Google;
-            // Dots are removed and the digits compared as numbers, e.g. "1.2.3" becomes 123
-            // against "1.2.10" becoming 1210, so parts with different digit counts can compare
-            // wrongly.
-            if (int.TryParse(Application.version.Replace(".", string.Empty), out intVer_App)
-                && int.TryParse(ver.Replace(".", string.Empty), out intVer_Google)
-                && intVer_App < intVer_Google)
+            System.Version verApp;
+            System.Version verGoogle;
+            // The versions are compared part by part as numbers, e.g. "1.2.3" is older than
+            // "1.2.10".
+            if (System.Version.TryParse(Application.version, out verApp)
+                && System.Version.TryParse(ver, out verGoogle)
+                && verApp < verGoogle)
             {
                 bUpdate = true;
             }

@@ -366,6 +366,7 @@ public class main : MonoBehaviour
 		www = new WWW ("https://weather.naver.com/rgn/townWetr.nhn");
 		yield return www;
 		string strPage = www.data;
+		www.Dispose ();
 		// The scrape walks forward: each search starts at the previous end index, so the order
 		// below (current, dust, then today low/rain, high/rain, tomorrow low/rain, high/rain) must
 		// match the page order.
@@ -381,12 +382,16 @@ public class main : MonoBehaviour
 			// -9999.
 			float.TryParse (sValue.Trim (), out now_temperature);
 
+			// A page without the dust entry leaves the dust label empty and reads on from the
+			// current temperature.
 			sidx = strPage.IndexOf (">미세먼지<");
-			sidx = strPage.IndexOf ("\">", sidx);
-			eidx = strPage.IndexOf ("</", sidx);
-			sValue = strPage.Substring (sidx + 2, eidx - (sidx + 2));
+			if (sidx > -1) {
+				sidx = strPage.IndexOf ("\">", sidx);
+				eidx = strPage.IndexOf ("</", sidx);
+				sValue = strPage.Substring (sidx + 2, eidx - (sidx + 2));
+				_td_msmz = sValue;
+			}
 			sidx = eidx;
-			_td_msmz = sValue;
 
 			sidx = strPage.IndexOf ("temp\">", sidx);
 			eidx = strPage.IndexOf ("</span>", sidx);
@@ -442,6 +447,7 @@ public class main : MonoBehaviour
 		www = new WWW ("https://weather.naver.com/life/lifeNdx.nhn?cityRgnCd=CT001000");
 		yield return www;
 		strPage = www.data;
+		www.Dispose ();
 		sidx = strPage.IndexOf ("불쾌지수");
 		if (sidx > -1) {
 			string sValue = string.Empty;
@@ -488,9 +494,11 @@ public class main : MonoBehaviour
 		www = new WWW ("http://www.kweather.co.kr/kma/kma_past.html?sYear=" + y + "&sMonth=" + m.ToString ("00"));
 		yield return www;
 		strPage = www.data;
+		www.Dispose ();
 
-		// A near-empty response skips parsing and leaves the previous yesterday values in place.
-		if (strPage.Length < 100) {
+		// A near-empty response, or one without a minimum entry, skips parsing and leaves the
+		// previous yesterday values in place.
+		if (strPage.Length < 100 || strPage.LastIndexOf ("최저기온 : ") < 0) {
 			bError = true;
 		} else {
 			string sValue = string.Empty;
@@ -754,6 +762,7 @@ public class main : MonoBehaviour
 		WWW www = new WWW ("http://www.weather.go.kr/weather/climate/past_cal.jsp?stn=108&yy=" + y + "&mm=" + m + "&obs=1");
 		yield return www;
 		string strPage = www.data;
+		www.Dispose ();
 
 		bool bError = false;
 

@@ -28,7 +28,7 @@ public class xMail
         if(_sender_pswd.Length < 1)
             _sender_pswd = sender_pswd;   //구글 비밀번호 
 
-        System.Net.Mail.MailMessage msg = new System.Net.Mail.MailMessage();
+        using System.Net.Mail.MailMessage msg = new System.Net.Mail.MailMessage();
 
         msg.From = new System.Net.Mail.MailAddress(_sender_mail); //보내는 사람
 
@@ -37,7 +37,7 @@ public class xMail
         msg.Subject = title;    //제목 
         msg.Body = message;     //내용
         
-        SmtpClient client = new SmtpClient(smtpServer);  //구글 SMTP 서버 주소
+        using SmtpClient client = new SmtpClient(smtpServer);  //구글 SMTP 서버 주소
         client.Port = smtpPort;                                              //구글에서 발행하는 포트 번호 
         client.Credentials = new System.Net.NetworkCredential(_sender_mail, _sender_pswd); //인증 받을 구글계정 (from에 입력한것과 같아야함 ) 
         client.EnableSsl = true; //구글 이메일 보안 허용 

@@ -107,7 +107,7 @@ public class xNetworkTime : MonoBehaviour
 			var addresses = Dns.GetHostEntry (ntpServer).AddressList;
 			var ipEndPoint = new IPEndPoint (addresses [0], ntpPort);
 
-			var socket = new Socket (AddressFamily.InterNetworkV6, SocketType.Dgram, ProtocolType.Udp);
+			using var socket = new Socket (AddressFamily.InterNetworkV6, SocketType.Dgram, ProtocolType.Udp);
 
 			socket.ReceiveTimeout = 4000;
 			socket.Connect (ipEndPoint);
@@ -134,7 +134,7 @@ public class xNetworkTime : MonoBehaviour
 				var addresses = Dns.GetHostEntry (ntpServer).AddressList;
 				var ipEndPoint = new IPEndPoint (addresses [0], ntpPort);
 
-				var socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
+				using var socket = new Socket (AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
 				socket.ReceiveTimeout = 4000;
 				socket.Connect (ipEndPoint);

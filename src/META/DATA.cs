@@ -52,11 +52,11 @@ namespace META
                 int svr_ver = -1;
                 MetaData m = null;
                 // GetMeta returns null when the base list failed to download or has no row with
-                // this name, and then m.ver throws here and this coroutine stops, leaving this and
-                // every later table unloaded.
-                m = GetMeta("StageData");
+                // this name; a row with version -1 then stands in, so the table is read from the
+                // device.
+                m = GetMeta("StageData") ?? new MetaData() { name = "StageData", ver = "-1" };
                 // int.Parse throws on a version cell that is empty or not a whole number, which
-                // stops the whole load the same way.
+                // stops this coroutine, leaving this and every later table unloaded.
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -72,7 +72,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("RoundData");
+                m = GetMeta("RoundData") ?? new MetaData() { name = "RoundData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -88,7 +88,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("CharData");
+                m = GetMeta("CharData") ?? new MetaData() { name = "CharData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -104,7 +104,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("SkillData");
+                m = GetMeta("SkillData") ?? new MetaData() { name = "SkillData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -120,7 +120,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("ItemData");
+                m = GetMeta("ItemData") ?? new MetaData() { name = "ItemData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -136,7 +136,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("EffectData");
+                m = GetMeta("EffectData") ?? new MetaData() { name = "EffectData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -152,7 +152,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("AssetData");
+                m = GetMeta("AssetData") ?? new MetaData() { name = "AssetData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -168,7 +168,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("BackgroundData");
+                m = GetMeta("BackgroundData") ?? new MetaData() { name = "BackgroundData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -184,7 +184,7 @@ namespace META
                 int dvc_ver = -1;
                 int svr_ver = -1;
                 MetaData m = null;
-                m = GetMeta("SoundData");
+                m = GetMeta("SoundData") ?? new MetaData() { name = "SoundData", ver = "-1" };
                 svr_ver = int.Parse(m.ver);
                 dvc_ver = PlayerPrefs.GetInt(m.name + "_ver", -1);
 
@@ -207,7 +207,7 @@ namespace META
         /// </summary>
         public static IEnumerator LoadData_MetaBase()
         {
-            WWW www = new WWW(URL_MetaData);
+            using WWW www = new WWW(URL_MetaData);
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
@@ -360,7 +360,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -404,7 +404,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -439,7 +439,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -474,7 +474,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -509,7 +509,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -544,7 +544,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -579,7 +579,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -614,7 +614,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {
@@ -649,7 +649,7 @@ namespace META
         {
             if (bDownload)
             {
-                WWW www = new WWW(url);
+                using WWW www = new WWW(url);
                 yield return www;
                 if (string.IsNullOrEmpty(www.error))
                 {

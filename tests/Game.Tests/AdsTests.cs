@@ -30,6 +30,8 @@ public class AdsTests : HostTest
 	public void InterstitialLoadsWhenNotLoadedShowsAndReloadsAfterClose() {
 		AdManager ad = Make();
 		Host.Run(0.1f);
+		ad.interstitialAdshow();
+		Assert.NotNull(ad.interstitialAd);
 		ad.RequestinterstitialAdAd();
 		InterstitialAd first = ad.interstitialAd;
 		ad.interstitialAdshow();

@@ -174,5 +174,12 @@ public class MetaDataTests : HostTest
 		Assert.Equal(2, srv.Count(""));
 		Assert.Equal("new", DATA.GetItem("1").name);
 		Assert.EndsWith("Server", msgs[5]);
+
+		// Offline on a new launch: no base list, so every table comes from the device.
+		DATA.mList_MetaData = null;
+		srv.Pages.Clear();
+		Load();
+		Assert.All(msgs.Skip(1), m => Assert.EndsWith("Device", m));
+		Assert.Equal("new", DATA.GetItem("1").name);
 	}
 }

@@ -93,6 +93,13 @@ public class WeatherTests : HostTest
 		// Not read: yesterday (February of an even year) is today's 0 plus 0.21 (low) and 0.23 (high).
 		Assert.Equal(0.21f, screen._yd_t1, 4);
 		Assert.Equal(0.23f, screen._yd_t2, 4);
+
+		// A current page without the dust entry and a long month page without a low still fill the panels.
+		http.Put("townWetr.nhn", "<span>현재</span> <em>3.5<span>℃</span></em>" + Day(-1, 20) + Day(6, 60) + Day(-3, 10) + Day(4, 0));
+		http.Put("kma_past.html", "<ul>" + new string(' ', 100) + "</ul>");
+		Launch();
+		Assert.Equal("-1℃|6℃|4℃|미세먼지 : ", screen.td_t1.TEXT + "|" + screen.td_t2.TEXT + "|" + screen.tm_t2.TEXT + "|" + screen.td_msmz_b.TEXT);
+		Assert.Equal(-0.79f, screen._yd_t1, 4);
 	}
 
 	[Fact]
