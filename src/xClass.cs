@@ -64,9 +64,9 @@ public class xClass
         finally {
             // The finally block also runs if value throws or the coroutine is stopped early.
             if (data != null) {
-                // The callback is cleared before Dispose, so onDispose is never invoked from here.
-                data._onDispose = null;
+                // Dispose calls the finish callback, which is cleared after it.
                 data.Dispose();
+                data._onDispose = null;
             }
         }
     }

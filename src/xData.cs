@@ -522,10 +522,8 @@ public class xData
 
   public static void saveDataOnDevice()
   {
-    string sval = "";
-
-    for (int i = 0; i < array.Length; i++)
-      sval += array[i].ToString();
+    // Base64, so each byte comes back apart from its neighbours.
+    string sval = Convert.ToBase64String(array);
 
 
     PlayerPrefs.SetString("serialData", sval);

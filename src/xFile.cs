@@ -40,7 +40,7 @@ public class xFile
             while (currentPosition < readEndPosition)
             {
                 fs.Position = currentPosition;
-                int byteSize = Mathf.Min(BufferSize, (int)(readEndPosition - currentPosition));
+                int byteSize = (int)Math.Min(BufferSize, readEndPosition - currentPosition);
                 int read = fs.Read(buffer, 0, byteSize);
                 currentPosition += read;
                 for (int i = 0; i < read; ++i)
@@ -138,10 +138,12 @@ public class xFile
 	public static object ReadBinary(string filepath)
 	{
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream newFile = new FileStream(filepath, FileMode.Open);
-		object obj = bf.Deserialize(newFile);
-		newFile.Close();
-		return obj;
+		using (FileStream newFile = new FileStream(filepath, FileMode.Open))
+		{
+			object obj = bf.Deserialize(newFile);
+			newFile.Close();
+			return obj;
+		}
 	}
 	public static void WriteBinaryLocal(string filename, object _obj)
 	{
@@ -153,10 +155,12 @@ public class xFile
 
 		if (File.Exists(filepath)) File.SetAttributes(filepath, FileAttributes.Normal);
 		
-		FileStream newFile = new FileStream(filepath, FileMode.Create);
-		BinaryFormatter bf = new BinaryFormatter();
-		bf.Serialize(newFile, _obj);
-		newFile.Close();
+		using (FileStream newFile = new FileStream(filepath, FileMode.Create))
+		{
+			BinaryFormatter bf = new BinaryFormatter();
+			bf.Serialize(newFile, _obj);
+			newFile.Close();
+		}
 	}
 	
 	///////////////////////////////////////////////////////////////

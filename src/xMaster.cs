@@ -262,7 +262,7 @@ public class xMaster
             return;
         }
 
-        obj.transform.Rotate(new Vector3(x, y, z), Space.Self);
+        obj.transform.Rotate(new Vector3(x, y, z), space);
     }
 
     public static void RotateAround(GameObject obj, float x, float y, float z, float angle)
@@ -286,7 +286,7 @@ public class xMaster
         }
 
         GameObject real = obj as GameObject;
-        real.transform.Rotate(new Vector3(real.transform.eulerAngles.x, real.transform.eulerAngles.y, real.transform.eulerAngles.z), Space.World);
+        real.transform.rotation = Quaternion.identity;
     }
 
     public static void MoveByAngle(GameObject obj, float angle, float distance)

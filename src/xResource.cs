@@ -15,8 +15,8 @@ public class xResource
       "                  ",//6
       "                     ",//7 
       "                        ",//8
-      "                        ",//9
-      "                           " //10
+      "                           ",//9
+      "                              " //10
     };
 
   public static Dictionary<string, xResourceObject> storage = null;
@@ -26,7 +26,7 @@ public class xResource
     // Drops every cached object, so the next Load builds its tree again.
     if (storage != null)
     {
-      foreach (string name in storage.Keys)
+      foreach (string name in new List<string>(storage.Keys))
       {
         storage[name] = null;
       }

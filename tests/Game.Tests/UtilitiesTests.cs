@@ -77,9 +77,9 @@ public class UtilitiesTests : HostTest
 		Host.Run(0.4f);
 		Assert.Empty(Probe.disposed);
 		Host.Run(0.2f);
-		Assert.Equal(new[] { true }, Probe.disposed);
+		Assert.Equal(new[] { false }, Probe.disposed);
 		Assert.True(attached);
-		Assert.False(finished);
+		Assert.True(finished);
 
 		xClass.test();
 		Host.Run(7f);
@@ -128,6 +128,11 @@ public class UtilitiesTests : HostTest
 		Assert.Equal(new Vector3(1, 4, 0), b.transform.position);
 		xMaster.SetPosAround(b, p, 2, 180);
 		Assert.Equal(new Vector3(8, 0, 0), b.transform.position);
+		xMaster.Rotate(b, 90, 0, 0, Space.World);
+		Assert.Equal(Vector3.forward, b.transform.right);
+		xMaster.RotateZero(b);
+		Assert.Equal(Vector3.right, b.transform.right);
+		Assert.Equal(Vector3.up, b.transform.up);
 
 		var s = new GameObject("s").AddComponent<SpriteRenderer>().gameObject;
 		xMaster.SetAlphaDirect(s, 0.5f);
@@ -232,7 +237,9 @@ public class UtilitiesTests : HostTest
 
 		xData.setArray(new byte[] { 1, 20, 0, 255 });
 		xData.saveDataOnDevice();
-		Assert.Equal("1200255", PlayerPrefs.GetString("serialData"));
+		xData.setArray(null);
+		xData.setSerialize(Convert.FromBase64String(PlayerPrefs.GetString("serialData")));
+		Assert.Equal(new byte[] { 1, 20, 0, 255 }, xData.getArray());
 
 		Assert.Equal(xData.TARGET_SPF, xData.FRAME);
 		Time.timeScale = 60;
