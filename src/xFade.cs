@@ -112,7 +112,7 @@ public class xFade : MonoBehaviour
 		if (bFading) return;
 
 		makeFade();
-		xCoroutine._start(_fade(false, 0, false));
+		xCoroutine._start(_fade(false, r.color.a, false));
 	}
 	public static void showFlip()
 	{

@@ -122,6 +122,7 @@ public class xPopup : MonoBehaviour
 
         if (name.Length < 1)
             name = "popup_" + go.GetHashCode();
+        go.name = name;
 
         xPopup popup = go.AddComponent<xPopup>();
 
@@ -169,6 +170,7 @@ public class xPopup : MonoBehaviour
         this._thisPosIsHidePos = this.border.thisPosIsHidePos;
         this._hidePosition = this.border.hidePosition;
 
+        this._move_type = this.motion.move_type;
         this._move_speed = this.motion.move_speed;
         this._move_tension = this.motion.move_tension;
         this._isBigBang = this.motion.isBigBang;
@@ -320,12 +322,12 @@ public class xPopup : MonoBehaviour
     {
 
         // The fade is skipped when the backdrop already has the target alpha, as with a second
-        // stacked popup, and for non-popups.
-        if (f.color.a != this._popupFade && this._isPopup == true)
+        // stacked popup, for non-popups, and when the backdrop went with the last popup's hide.
+        if (xPopup.f != null && f.color.a != this._popupFade && this._isPopup == true)
         {
             xPopup.b.enabled = true;
 
-            this.counter = 0;
+            float counter = 0;
 
             while (true)
             {
@@ -360,7 +362,7 @@ public class xPopup : MonoBehaviour
         //? 페이드 처리
         if (xPopup.nPopupCount == 0)
         {
-            if (this._isPopup == true)
+            if (this._isPopup == true && xPopup.f != null)
             {
                 this.counter = 0;
 
@@ -376,6 +378,8 @@ public class xPopup : MonoBehaviour
                     else
                     {
                         xPopup.f.color = new Color(0f, 0f, 0f, 0f);
+                        Object.Destroy(xPopup.f.sprite.texture);
+                        Object.Destroy(xPopup.f.sprite);
                         Object.Destroy(xPopup.f.gameObject);
                         break;
                     }
@@ -428,6 +432,13 @@ public class xPopup : MonoBehaviour
     IEnumerator DoShow()
     {
         this.transform.position = this.pos_hide;
+
+        // A show after a hide counts the popup again, as Start did for its first show.
+        if (this.state == state_ui.hide)
+        {
+            xPopup.nPopupCount++;
+            xMaster.setPosZw(xPopup.camera_object, -1 * (xPopup.nPopupCount + 1));
+        }
 
 
 
@@ -523,7 +534,7 @@ public class xPopup : MonoBehaviour
             this.step = 1;
             this.counter = 0;
 
-            while (this._TaktadadakCount >= this.step)
+            while (this._TaktadadakCount >= this.step && this.state == state_ui.show)
             {
                 if (this.counter < 2.0f)
                 {
@@ -558,7 +569,7 @@ public class xPopup : MonoBehaviour
             this.jstep = 1;
             this.jcounter = 0;
 
-            while (this._JellymorphCount >= this.jstep)
+            while (this._JellymorphCount >= this.jstep && this.state == state_ui.show)
             {
                 if (this.jcounter < 4.0f)
                 {
@@ -583,8 +594,9 @@ public class xPopup : MonoBehaviour
         #endregion
 
         // Once the entry finishes, the previous popup and all its children move to PopupHide. This
-        // leaves only the top popup on Popup, and DoHide reverses it.
-        if (popup_prev != null)
+        // leaves only the top popup on Popup, and DoHide reverses it. A hide that came first has
+        // already handed the layer back, so it is left alone then.
+        if (popup_prev != null && this.state == state_ui.show)
         {
             popup_prev.layer = LayerMask.NameToLayer("PopupHide");
 
@@ -707,13 +719,13 @@ public class xPopup : MonoBehaviour
         }
 
         //? 페이드 처리
+        // Every instance was counted when shown, so every hide uncounts it. The camera is pulled
+        // back to match the new count, one unit beyond the newest remaining popup.
+        xPopup.nPopupCount--;
+
+        xMaster.setPosZw(xPopup.camera_object, -1 * (xPopup.nPopupCount + 1));
         if (this._isPopup == true)
         {
-            // The camera is pulled back to match the new count, one unit beyond the newest
-            // remaining popup.
-            xPopup.nPopupCount--;
-
-            xMaster.setPosZw(xPopup.camera_object, -1 * (xPopup.nPopupCount + 1));
             StartCoroutine(setHidePopupFade());
 
         }

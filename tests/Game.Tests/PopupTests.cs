@@ -27,7 +27,9 @@ public class PopupTests : HostTest
 		Host.Run(0.1f);
 		Assert.True(Pos(p).y > 1, "starts above, at its hide position");
 		Assert.True(xPopup.f.color.a > 0 && xPopup.f.color.a < 0.4f);
-		Host.Run(1.2f);
+		Host.Run(0.4f);
+		Assert.True(xPopup.f.color.a < 0.2f, "the backdrop takes about a second");
+		Host.Run(0.8f);
 		Assert.Equal(new Vector3(0, 0, -1), Pos(p));
 		Assert.Equal(0.4f, xPopup.f.color.a, 3);
 		Assert.True(xPopup.b.enabled);
@@ -74,6 +76,12 @@ public class PopupTests : HostTest
 		Assert.Equal(a.gameObject, xPopup.popup_cur);
 		Assert.Equal(-2, xPopup.camera_object.transform.position.z, 3);
 		Assert.Equal(0.4f, xPopup.f.color.a, 3);
+		xPopup c = Make(true, q => q.motion.TaktadadakCount = 3);
+		Host.Run(0.1f);
+		c.SendMessage("xUI_OnHide");
+		Host.Run(1f);
+		Assert.Equal(28, child.layer);
+		Assert.True(Pos(c).y > 9);
 
 		Host.Click(xPopup.fade);
 		Host.Run(1f);
@@ -103,6 +111,8 @@ public class PopupTests : HostTest
 		Host.Run(1f);
 		Assert.False(d || h);
 		Assert.True(p);
+		Assert.Equal(0, xPopup.nPopupCount);
+		Assert.True(xPopup.fade == null);
 	}
 
 	[Fact]
@@ -110,11 +120,14 @@ public class PopupTests : HostTest
 		var ps = new[] {
 			Make(true, p => p.motion.isBigBang = true),
 			Make(true, p => p.motion.TaktadadakCount = 3),
-			Make(true, p => p.motion.JellymorphCount = 3) };
+			Make(true, p => p.motion.JellymorphCount = 3),
+			Make(true, p => p.motion.move_type = type_curve.linear) };
 		Host.Step();
 		Assert.True(ps[0].transform.localScale.x < 0.1f);
+		Host.Run(0.2f);
+		Assert.InRange(Pos(ps[3]).y, 4, 5);
 		Host.Run(2f);
-		for (int i = 0; i < 3; i++) {
+		for (int i = 0; i < 4; i++) {
 			Assert.Equal(0, Pos(ps[i]).y, 2);
 			Assert.Equal(1, ps[i].transform.localScale.x, 2);
 			Assert.Equal(1, ps[i].transform.localScale.y, 2);

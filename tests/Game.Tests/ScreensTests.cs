@@ -189,7 +189,9 @@ public class ScreensTests : HostTest
 		Host.Run(0.1f);
 		Assert.Equal(1, Alpha);
 		xFade.hide();
-		Host.Run(0.35f);
+		Host.Run(0.1f);
+		Assert.InRange(Alpha, 0.5f, 0.9f);
+		Host.Run(0.25f);
 		Assert.Equal(0, Alpha);
 		Assert.False(xFade.b.enabled || xFade.fade_camera.activeSelf);
 		xFade.showFlip();
