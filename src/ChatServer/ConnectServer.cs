@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine.UI;
 
 namespace ChatServer
@@ -90,13 +91,16 @@ namespace ChatServer
 
         public void Disconnect()
         {
-            if (SocketTCP != null && SocketTCP.Connected == true)
+            if (SocketTCP != null)
             {
                 SocketTCP.Close();
             }
 
             if (packetRoutine != null) StopCoroutine(packetRoutine);
             packetRoutine = null;
+
+            foreach (xxPlayer user in UserList) Destroy(user.gameObject);
+            UserList.Clear();
         }
 
         System.Collections.IEnumerator PacketProc()
@@ -128,7 +132,13 @@ namespace ChatServer
 
                             if (recvlen >= len)
                             {
-                                ParsePacket(len);
+                                try
+                                {
+                                    ParsePacket(len);
+                                }
+                                catch (Exception e) when (e is FormatException || e is OverflowException || e is IndexOutOfRangeException)
+                                {
+                                }
                                 recvlen -= len;
 
                                 System.Buffer.BlockCopy(buffer, len, buffer, 0, recvlen);
@@ -176,7 +186,7 @@ namespace ChatServer
             }
             else if (recvData[0].Equals("USER"))
             {
-                CreatePlayer(int.Parse(recvData[6]), new Vector3(float.Parse(recvData[2]), float.Parse(recvData[3])), (MOVE)int.Parse(recvData[4]), (MOVE)int.Parse(recvData[5]), recvData[1], false);
+                CreatePlayer(int.Parse(recvData[6]), new Vector3(float.Parse(recvData[2], CultureInfo.InvariantCulture), float.Parse(recvData[3], CultureInfo.InvariantCulture)), (MOVE)int.Parse(recvData[4]), (MOVE)int.Parse(recvData[5]), recvData[1], false);
             }
             else if (recvData[0].Equals("ADDUSER"))
             {
@@ -187,13 +197,13 @@ namespace ChatServer
                 int userIndex = int.Parse(recvData[1]);
                 if (userIndex < 0 || userIndex >= UserList.Count) return;
 
-                UserList[userIndex].SetChatText(recvData[2]);
+                UserList[userIndex].SetChatText(recvPacket.Split(new char[] { ':' }, 3)[2]);
             }
             else if (recvData[0].Equals("MOVE")) //0:"MOVE" 1.userIndex 2.PosX 3.PosY 4.MOVE 5.DIR 
             {
                 int userIndex = int.Parse(recvData[1]);
                 if (userIndex < 0 || userIndex >= UserList.Count) return;
-                UserList[userIndex].transform.position = new Vector3(float.Parse(recvData[2]), float.Parse(recvData[3]));
+                UserList[userIndex].transform.position = new Vector3(float.Parse(recvData[2], CultureInfo.InvariantCulture), float.Parse(recvData[3], CultureInfo.InvariantCulture));
                 UserList[userIndex].myMove = (MOVE)int.Parse(recvData[4]);
             }
             else if(recvData[0].Equals("REMOVE")) //0:"REMOVE" 1.userIndex 

@@ -38,7 +38,7 @@ namespace ChatServer
 
             text = Encoding.UTF8.GetString(buffer, index + 2, len);
 
-            return index + text.Length + 2;
+            return index + len + 2;
         }
 
         public static byte[] IntToByte(int val)

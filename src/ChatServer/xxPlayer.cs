@@ -37,7 +37,7 @@ namespace ChatServer
                     myMove = move;
                     if (move != MOVE.STOP) SetDirection(move);
                     Vector3 pos = transform.position;
-                    ConnectServer.Instance.WriteLine(string.Format("MOVE:{0}:{1}:{2}:{3}", pos.x, pos.y, (int)myMove, (int)myDir));
+                    ConnectServer.Instance.WriteLine(string.Format(System.Globalization.CultureInfo.InvariantCulture, "MOVE:{0}:{1}:{2}:{3}", pos.x, pos.y, (int)myMove, (int)myDir));
                 }
             }
             else if (myMove != MOVE.STOP)

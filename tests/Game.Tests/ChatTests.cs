@@ -75,6 +75,10 @@ public class ChatTests : HostTest
 		Assert.Equal("REMOVE:0", c.Recv());
 		b.Send("CHAT:x");
 		Assert.Equal("CHAT:0:x", c.Recv());
+		var util = typeof(ChatServer.Server).Assembly.GetType("ChatServer.Util");
+		object[] args = { new byte[16], 0, null };
+		int end = (int)util.GetMethod("SetString").Invoke(null, new object[] { args[0], 0, "안녕" });
+		Assert.Equal((end, "안녕"), ((int)util.GetMethod("GetString").Invoke(null, args), args[2]));
 	}
 
 	[Fact]
@@ -134,12 +138,16 @@ public class ChatTests : HostTest
 		l.Start();
 		ConnectServer cs = Client(((IPEndPoint)l.LocalEndpoint).Port, out List<xxPlayer> users);
 		cs.StartConnect();
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
 		var s = new Peer(l.AcceptTcpClient());
 		s.Send("CONNECT");
 		Assert.True(Host.RunUntil(() => s.c.Available > 0, 5, 5));
 		Assert.Equal("CONNECT:alice:1", s.Recv());
-		foreach (string p in new[] { "USER:bob:1:2:0:1:0", "CHAT:1:x", "MOVE:-1:0:0:0:0", "REMOVE:1", "CHAT:0:ok" }) s.Send(p);
+		foreach (string p in new[] { "USER:bob:1.5:2:0:1:0", "CHAT:1:x", "MOVE:-1:0:0:0:0", "REMOVE:1", "USER:eve", "MOVE:0:a:b:c", "CHAT:0:ok" }) s.Send(p);
 		Assert.True(Host.RunUntil(() => users.Count == 1 && users[0].ChatText.text == "ok", 5, 5));
+		Assert.Equal(1.5f, users[0].transform.position.x);
+		System.Globalization.CultureInfo.CurrentCulture = culture;
 
 		foreach (byte[] bad in new[] { new byte[] { 1, 0 }, new byte[] { 0x88, 0x13 } }) {
 			s.Raw(bad);
@@ -148,6 +156,8 @@ public class ChatTests : HostTest
 			cs.StartConnect();
 			s = new Peer(l.AcceptTcpClient());
 		}
+		s.Send("ADDUSER:0");
+		Assert.True(Host.RunUntil(() => users.Count == 1 && users[0].isPlayer, 5, 5));
 		UnityEngine.Object.DestroyImmediate(cs.gameObject);
 		Assert.Equal("DISCONNECT", s.Recv());
 		l.Stop();
