@@ -12,8 +12,9 @@ public class shaderController : MonoBehaviour {
 
         void OnEnable() {
             this.m = GetComponent<SpriteRenderer>().material;
-            // A new Material is created each time OnEnable runs. This replaces the value read on
-            // the line above.
+            // A new Material is created each time OnEnable runs; the renderer's copy read above, or
+            // the one made on an earlier enable, is released first.
+            Destroy(this.m);
             m = new Material(Shader.Find("xShader/base_draw"));
             GetComponent<SpriteRenderer>().material = m;
 
@@ -21,6 +22,10 @@ public class shaderController : MonoBehaviour {
         }
 
         void Start() {}
+
+        void OnDestroy() {
+            Destroy(m);
+        }
 
 
         IEnumerator eff() {

@@ -52,9 +52,9 @@ public class xListView : xScroll
   if ((UnityEngine.Object) this.transform != (UnityEngine.Object) null)
    this.transform.position = (Vector3) new Vector2(x, y);
   this.setPanel(w, h, false);
-  // Content length counts only whole lines: max_count/count_in_line uses integer division, so 10
-  // items at 3 per line gives 3 lines, not 4.
-  this.setRealSize(dist_per_line * (float) (max_count / count_in_line));
+  // Content length counts a partial last line as a whole one, so 10 items at 3 per line gives 4
+  // lines.
+  this.setRealSize(dist_per_line * (float) ((max_count + count_in_line - 1) / count_in_line));
   // Pool size covers the visible lines plus two spare lines, times the items per line; e.g. h=1.5,
   // dist_per_line=0.3 gives (5+1+1)*1 = 7 items.
   int num1 = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
@@ -100,12 +100,10 @@ public class xListView : xScroll
     xlistViewItem.transform.localPosition = new Vector3(dist_per_line * ((float) (index / count_in_line) + 0.5f), -num2 * (float) (index % count_in_line + 0.5), 0.0f);
    this.SetItem(xlistViewItem, index);
   }
-  // Row recycling only runs for vertical lists; horizontal lists keep the rows made here.
+  // Rows are added while scrolling; a horizontal list's contents move the other way along x.
   this.OnMove = (Action<bool>) (bUp =>
   {
-   if (!this.isVScroll)
-    return;
-   this.refresh_list_base(bUp);
+   this.refresh_list_base(this.isVScroll ? bUp : !bUp);
   });
  }
 
@@ -123,7 +121,7 @@ public class xListView : xScroll
   this.contents.localPosition = (Vector3) Vector2.zero;
   this.transform.position = (Vector3) new Vector2(x, y);
   this.setPanel(w, h, false);
-  this.setRealSize(dist_per_line * (float) (max_count / count_in_line));
+  this.setRealSize(dist_per_line * (float) ((max_count + count_in_line - 1) / count_in_line));
   int num1 = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
   if (this.itemList == null)
    this.itemList = new List<xListViewItem>();
@@ -160,9 +158,7 @@ public class xListView : xScroll
   }
   this.OnMove = (Action<bool>) (bUp =>
   {
-   if (!this.isVScroll)
-    return;
-   this.refresh_list_base(bUp);
+   this.refresh_list_base(this.isVScroll ? bUp : !bUp);
   });
  }
 
@@ -172,7 +168,7 @@ public class xListView : xScroll
   if (this.bRefreshing)
    return;
   this.bRefreshing = true;
-  float num1 = this.isVScroll ? this.contents.localPosition.y : this.contents.localPosition.x;
+  float num1 = this.isVScroll ? this.contents.localPosition.y : -this.contents.localPosition.x;
   float num2 = this.isVScroll ? this.panelSize.x : this.panelSize.y;
   float num3 = this.isVScroll ? this.panelSize.y : this.panelSize.x;
   float num4 = num2 / (float) this.count_in_line;
@@ -204,9 +200,8 @@ public class xListView : xScroll
   }
   else
   {
-   // 99999 is a sentinel larger than any expected index, so the first shown index in the window
-   // replaces it.
-   int num6 = 99999;
+   // Starts at the window's end, so with no shown index in the window rows are added from there.
+   int num6 = max;
    for (int index = this.itemList.Count - 1; index >= 0; --index)
    {
     if (num5 <= this.itemList[index].idx && this.itemList[index].idx <= max && num6 > this.itemList[index].idx)

@@ -10,7 +10,7 @@ public class xLocalImageLoad : MonoBehaviour
 	{
 		// Reads a fixed absolute path.
 		byte[] bytes = File.ReadAllBytes("D:/test.png");
-		Texture2D tex = Texture2D.whiteTexture;
+		Texture2D tex = new Texture2D(2, 2);
 
 		tex.LoadImage(bytes);
 

@@ -37,6 +37,12 @@ public class xLogPanel : MonoBehaviour
     {       
     }
 
+    // The callback stays while disabled, so a log shows the hidden panel again; it goes with the panel.
+    void OnDestroy()
+    {
+        Application.RegisterLogCallback(null);
+    }
+
     void HandleLog(string _logString, string _stackTrace, LogType _logType)
     {
         // Any log message shows the panel again, even after Escape hid it.

@@ -234,14 +234,16 @@ public class xScroll : MonoBehaviour
   // panel are picked up.
   this.region = new Rect(this.transform.position.x - this.r.size.x / 2f + this.r.center.x, this.transform.position.y - this.r.size.y / 2f + this.r.center.y, this.r.size.x, this.r.size.y);
   this.RefreshLimit();
-  this.bDown = true;
-  if (!this.region.Contains(vector3))
+  this.bDown = this.region.Contains(vector3);
+  if (!this.bDown)
    return;
   this.MouseDown();
  }
 
  public void onUp()
  {
+  if (!this.bDown)
+   return;
   this.bDown = false;
   this.MouseUp();
  }

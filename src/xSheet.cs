@@ -29,6 +29,10 @@ public class xSheet : MonoBehaviour {
 
 	public void Reset()
 	{
+		if( table == null )
+		{
+			table = GetComponent<Table>();
+		}
 		table.ResetTable();
 		table.AddInputColumn( OnInputFieldChange );
 		table.Initialize( OnTableSelected );
@@ -52,8 +56,8 @@ public class xSheet : MonoBehaviour {
 					str += (x == 0? string.Empty: ",") + size_string;
 				}
 			}
-			// No newline after the last data row, so padding rows past it run onto the same line.
-			if( y < table.data.Count - 1 )
+			// Every line but the last, padding rows included, ends with a newline.
+			if( y < line_count - 1 )
 			{
 				str += "\n";
 			}
@@ -284,7 +288,7 @@ public class xSheet : MonoBehaviour {
 			if( bNumeric )
 			{
 				// Empty cells always sort last, in either direction.
-				if( p1.name.Length < 1 )return 1;
+				if( p1.name.Length < 1 )return p2.name.Length < 1? 0: 1;
 				if( p2.name.Length < 1 )return -1;
 				if( isAscending )
 					return int.Parse(p1.name).CompareTo(int.Parse(p2.name));
@@ -293,7 +297,7 @@ public class xSheet : MonoBehaviour {
 			}
 			else
 			{
-				if( p1.name.Length < 1 )return 1;
+				if( p1.name.Length < 1 )return p2.name.Length < 1? 0: 1;
 				if( p2.name.Length < 1 )return -1;
 				if( isAscending )
 					return p1.name.CompareTo(p2.name);

@@ -193,7 +193,7 @@ public class xSpine : MonoBehaviour
 			if(i == 0) {
 				m[0].mainTexture = tex;
 			}else if(i == 1) {
-				m[1].mainTexture = tex2;
+				m[1].mainTexture = tex2 != null? tex2: tex3;
 			}else if(i == 2) {
 				m[2].mainTexture = tex3;
 			}

@@ -98,7 +98,7 @@ public class xTreeView : xScroll
 
 		xTreeViewItem parent = _root;
 		xTreeViewItem cur = parent;
-		string[] lines = strTree.Split('\n');
+		string[] lines = strTree.TrimEnd('\n').Split('\n');
 		if( lines.Length > 0 )
 		{
 			for( int i = 0; i < lines.Length; i++ )

@@ -77,6 +77,10 @@ public class ViewsTests : HostTest
 		Mouse(0); lv.onDrag();
 		Assert.Equal(0.4f, Y(lv), 3);
 		Assert.Equal(Enumerable.Range(0, 10), Shown(lv));
+		// A fling carried it past its rows; moving back adds the window's rows up to the last item.
+		lv.contents.localPosition = new Vector3(0, 3.5f, 0);
+		lv.OnMove(false);
+		Assert.Equal(Enumerable.Range(0, 10).Concat(Enumerable.Range(11, 9)), Shown(lv));
 	}
 
 	[Fact]
@@ -98,11 +102,21 @@ public class ViewsTests : HostTest
 		Assert.Equal(("R3", TextAnchor.MiddleRight, TextAlignment.Right, 0.3f), (r3.text, r3.anchor, r3.alignment, r3.transform.localPosition.x));
 		lv.OnMove(true);
 		Assert.Equal(5, Shown(lv).Length);
+		// The half-filled third line counts: dragged left it is held 15% past it.
+		Host.Step(); Mouse(0, 0.4f); lv.onDown(); Host.Step();
+		Mouse(0, -0.4f); lv.onDrag();
+		Assert.Equal(-0.65f, lv.contents.localPosition.x, 3);
 
 		lv.init_body(true, 2, null, 0, 0, 1, 1);
 		Assert.Equal(new[] { 0, 1 }, Shown(lv));
 		Assert.Equal(7, lv.hide.childCount);
 		Assert.All(lv.hide.GetComponentsInChildren<xListViewItem>(true), r => Assert.Equal(-1, r.idx));
+		// Across, rows past the first screen come while dragging.
+		lv.init_body(false, 20, null, 0, 0, 1, 1, 2, 0.5f);
+		Assert.Equal(Enumerable.Range(0, 8), Shown(lv));
+		Mouse(0, 0.4f); lv.onDown(); Host.Step(); Host.Step();
+		Mouse(0, -0.4f); lv.onDrag();
+		Assert.Equal(Enumerable.Range(0, 12), Shown(lv));
 	}
 
 	// The scene's tree: a row template with a label and a fold button, a highlight and a line marker.
@@ -197,6 +211,8 @@ public class ViewsTests : HostTest
 		Assert.True(ys[0] - 0.1f > ys[1] - ys[0] && ys[1] > ys[0]);
 		Assert.Equal(ys[10], ys[11]);
 		Assert.True(moves.Count > 0 && moves.All(m => m));
+		Mouse(3); s.onDown(); s.onUp(); Host.Step();
+		Assert.Equal(ys[11], Y(s));
 		moves.Clear();
 		Mouse(0); s.onDown(); Host.Step();
 		Mouse(-0.2f); s.onDrag(); Host.Step(); Host.Step();
@@ -238,6 +254,8 @@ public class ViewsTests : HostTest
 		Host.Step();
 		Mouse(3); s.onDown(); Host.Step();
 		Mouse(2); s.onDrag(); s.onUp(); Host.Step();
+		Mouse(3); s.onDown(); Host.Step();
+		Mouse(0.4f); s.onDrag(); s.onUp(); Host.Step();
 		s.bLockScroll = true;
 		Mouse(0.2f); s.onDown(); Host.Step();
 		Mouse(0.5f); s.onDrag(); s.onDrag(); s.onUp(); Host.Step();
@@ -276,6 +294,7 @@ public class ViewsTests : HostTest
 		s.setCSV_to_Table_with_Header("n,name\n3,b\n10,\n,a\n2,c");
 		Assert.Equal(new[] { "n", "name" }, t.columns.Select(c => c.headerValue));
 		Assert.Equal(26, t.data.Count);
+		Assert.Equal(27, s.getTable_to_CSV().Split('\n').Length);
 		string Col(int c) => string.Join(",", t.data.Take(5).Select(d => d.elements[c].value.Trim()));
 		t.ClickHeader(t.columns[0], null);
 		Assert.Equal("10,3,2,,", Col(0));
