@@ -138,12 +138,10 @@ public class xFile
 	public static object ReadBinary(string filepath)
 	{
 		BinaryFormatter bf = new BinaryFormatter();
-		using (FileStream newFile = new FileStream(filepath, FileMode.Open))
-		{
-			object obj = bf.Deserialize(newFile);
-			newFile.Close();
-			return obj;
-		}
+		using FileStream newFile = new FileStream(filepath, FileMode.Open);
+		object obj = bf.Deserialize(newFile);
+		newFile.Close();
+		return obj;
 	}
 	public static void WriteBinaryLocal(string filename, object _obj)
 	{
@@ -155,12 +153,10 @@ public class xFile
 
 		if (File.Exists(filepath)) File.SetAttributes(filepath, FileAttributes.Normal);
 		
-		using (FileStream newFile = new FileStream(filepath, FileMode.Create))
-		{
-			BinaryFormatter bf = new BinaryFormatter();
-			bf.Serialize(newFile, _obj);
-			newFile.Close();
-		}
+		using FileStream newFile = new FileStream(filepath, FileMode.Create);
+		BinaryFormatter bf = new BinaryFormatter();
+		bf.Serialize(newFile, _obj);
+		newFile.Close();
 	}
 	
 	///////////////////////////////////////////////////////////////
