@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class xListView : xScroll
 {
- public xListView()
- {
- }
-
  public const int EXTRA_LINE = 3;
  public Transform hide;
  public Transform base_item;
@@ -26,7 +22,7 @@ public class xListView : xScroll
    return null;
   Vector3 position = new Vector3(x, y, 0.0f);
   GameObject gameObject = UnityEngine.Object.Instantiate(original, position, Quaternion.identity, null) as GameObject;
-  xListView xlistView = (xListView) null;
+  xListView xlistView = null;
   if (gameObject != null)
   {
    xlistView = gameObject.GetComponent<xListView>();
@@ -47,17 +43,17 @@ public class xListView : xScroll
   this.count_in_line = count_in_line;
   this.dist_per_line = dist_per_line;
   this.item_callback = item_draw_callback;
-  if ((UnityEngine.Object) this.contents != (UnityEngine.Object) null)
-   this.contents.localPosition = (Vector3) Vector2.zero;
-  if ((UnityEngine.Object) this.transform != (UnityEngine.Object) null)
-   this.transform.position = (Vector3) new Vector2(x, y);
+  if (this.contents != null)
+   this.contents.localPosition = Vector3.zero;
+  if (this.transform != null)
+   this.transform.position = new Vector2(x, y);
   this.setPanel(w, h, false);
   // Content length counts a partial last line as a whole one, so 10 items at 3 per line gives 4
   // lines.
-  this.setRealSize(dist_per_line * (float) ((max_count + count_in_line - 1) / count_in_line));
+  this.setRealSize(dist_per_line * ((max_count + count_in_line - 1) / count_in_line));
   // Pool size covers the visible lines plus two spare lines, times the items per line; e.g. h=1.5,
   // dist_per_line=0.3 gives (5+1+1)*1 = 7 items.
-  int num1 = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
+  int pool_count = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
   if (this.itemList == null)
    this.itemList = new List<xListViewItem>();
   if (this.itemListPool == null)
@@ -69,42 +65,42 @@ public class xListView : xScroll
    for (int index = this.itemList.Count - 1; index >= 0; --index)
     this.removeItem(index);
   }
-  this.bRectTransform = (UnityEngine.Object) this.GetComponent<RectTransform>() != (UnityEngine.Object) null;
-  if (this.itemListPool.Count < num1)
+  this.bRectTransform = this.GetComponent<RectTransform>() != null;
+  if (this.itemListPool.Count < pool_count)
   {
-   // The loop runs up to and including num1, so the pool ends with one more item than num1.
-   for (int index = this.itemListPool.Count; index <= num1; ++index)
+   // The loop runs up to and including pool_count, so the pool ends with one more item than pool_count.
+   for (int index = this.itemListPool.Count; index <= pool_count; ++index)
    {
     Transform transform = GameObject.Instantiate<Transform>(this.base_item);
     transform.gameObject.SetActive(true);
     // RectTransform rows are scaled by 0.01, matching the 100x factor the scroll uses for UI drag
     // distances.
     if (this.bRectTransform)
-     transform.transform.localScale *= 0.01f;
+     transform.localScale *= 0.01f;
     T component = transform.GetComponent<T>();
     component.transform.parent = this.hide;
-    this.itemListPool.Add((xListViewItem) component);
+    this.itemListPool.Add(component);
    }
   }
-  float num2 = (this.isVScroll ? this.panelSize.x : this.panelSize.y) / (float) count_in_line;
+  float cell_size = (this.isVScroll ? this.panelSize.x : this.panelSize.y) / count_in_line;
   // Never lay out more rows than there are data items.
-  if (num1 > max_count)
-   num1 = max_count;
-  for (int index = 0; index < num1; ++index)
+  if (pool_count > max_count)
+   pool_count = max_count;
+  for (int index = 0; index < pool_count; ++index)
   {
    xListViewItem xlistViewItem = this.addItem(false);
    xlistViewItem.transform.parent = this.contents;
    if (this.isVScroll)
-    xlistViewItem.transform.localPosition = new Vector3(num2 * (float) (index % count_in_line), dist_per_line * (float) (-(double) (index / count_in_line) - 0.5), 0.0f);
+    xlistViewItem.transform.localPosition = new Vector3(cell_size * (index % count_in_line), dist_per_line * (-(index / count_in_line) - 0.5f), 0.0f);
    else
-    xlistViewItem.transform.localPosition = new Vector3(dist_per_line * ((float) (index / count_in_line) + 0.5f), -num2 * (float) (index % count_in_line + 0.5), 0.0f);
+    xlistViewItem.transform.localPosition = new Vector3(dist_per_line * (index / count_in_line + 0.5f), -cell_size * (index % count_in_line + 0.5f), 0.0f);
    this.SetItem(xlistViewItem, index);
   }
   // Rows are added while scrolling; a horizontal list's contents move the other way along x.
-  this.OnMove = (Action<bool>) (bUp =>
+  this.OnMove = bUp =>
   {
    this.refresh_list_base(this.isVScroll ? bUp : !bUp);
-  });
+  };
  }
 
  /// <summary>
@@ -118,11 +114,11 @@ public class xListView : xScroll
   this.count_in_line = count_in_line;
   this.dist_per_line = dist_per_line;
   this.item_callback = item_draw_callback;
-  this.contents.localPosition = (Vector3) Vector2.zero;
-  this.transform.position = (Vector3) new Vector2(x, y);
+  this.contents.localPosition = Vector3.zero;
+  this.transform.position = new Vector2(x, y);
   this.setPanel(w, h, false);
-  this.setRealSize(dist_per_line * (float) ((max_count + count_in_line - 1) / count_in_line));
-  int num1 = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
+  this.setRealSize(dist_per_line * ((max_count + count_in_line - 1) / count_in_line));
+  int pool_count = ((int) ((bVertical ? h : w) / dist_per_line) + 1 + 1) * count_in_line;
   if (this.itemList == null)
    this.itemList = new List<xListViewItem>();
   if (this.itemListPool == null)
@@ -132,9 +128,9 @@ public class xListView : xScroll
    for (int index = this.itemList.Count - 1; index >= 0; --index)
     this.removeItem(index);
   }
-  if (this.itemListPool.Count < num1)
+  if (this.itemListPool.Count < pool_count)
   {
-   for (int index = this.itemListPool.Count; index <= num1; ++index)
+   for (int index = this.itemListPool.Count; index <= pool_count; ++index)
    {
     Transform transform = GameObject.Instantiate<Transform>(this.base_item);
     transform.gameObject.SetActive(true);
@@ -143,23 +139,23 @@ public class xListView : xScroll
     this.itemListPool.Add(component);
    }
   }
-  float num2 = (this.isVScroll ? this.panelSize.x : this.panelSize.y) / (float) count_in_line;
-  if (num1 > max_count)
-   num1 = max_count;
-  for (int index = 0; index < num1; ++index)
+  float cell_size = (this.isVScroll ? this.panelSize.x : this.panelSize.y) / count_in_line;
+  if (pool_count > max_count)
+   pool_count = max_count;
+  for (int index = 0; index < pool_count; ++index)
   {
    xListViewItem xlistViewItem = this.addItem(false);
    xlistViewItem.transform.parent = this.contents;
    if (this.isVScroll)
-    xlistViewItem.transform.localPosition = new Vector3(num2 * (float) (index % count_in_line), dist_per_line * (float) (-(double) (index / count_in_line) - 0.5), 0.0f);
+    xlistViewItem.transform.localPosition = new Vector3(cell_size * (index % count_in_line), dist_per_line * (-(index / count_in_line) - 0.5f), 0.0f);
    else
-    xlistViewItem.transform.localPosition = new Vector3(dist_per_line * ((float) (index / count_in_line) + 0.5f), -num2 * (float) (index % count_in_line + 0.5), 0.0f);
+    xlistViewItem.transform.localPosition = new Vector3(dist_per_line * (index / count_in_line + 0.5f), -cell_size * (index % count_in_line + 0.5f), 0.0f);
    this.SetItem(xlistViewItem, index);
   }
-  this.OnMove = (Action<bool>) (bUp =>
+  this.OnMove = bUp =>
   {
    this.refresh_list_base(this.isVScroll ? bUp : !bUp);
-  });
+  };
  }
 
  private void refresh_list_base(bool bUp)
@@ -168,55 +164,54 @@ public class xListView : xScroll
   if (this.bRefreshing)
    return;
   this.bRefreshing = true;
-  float num1 = this.isVScroll ? this.contents.localPosition.y : -this.contents.localPosition.x;
-  float num2 = this.isVScroll ? this.panelSize.x : this.panelSize.y;
-  float num3 = this.isVScroll ? this.panelSize.y : this.panelSize.x;
-  float num4 = num2 / (float) this.count_in_line;
+  float scroll_pos = this.isVScroll ? this.contents.localPosition.y : -this.contents.localPosition.x;
+  float panel_length = this.isVScroll ? this.panelSize.y : this.panelSize.x;
+  float cell_size = (this.isVScroll ? this.panelSize.x : this.panelSize.y) / this.count_in_line;
   // Window of wanted indices spans three lines beyond each side of the visible area; the 0.001
   // nudges a position sitting exactly on a line edge into that line.
-  int num5 = ((int) ((0.001f + num1) / this.dist_per_line) - 3) * this.count_in_line;
-  int max = ((int) ((num3 + num1) / this.dist_per_line) + 3) * this.count_in_line;
+  int min = ((int) ((0.001f + scroll_pos) / this.dist_per_line) - EXTRA_LINE) * this.count_in_line;
+  int max = ((int) ((panel_length + scroll_pos) / this.dist_per_line) + EXTRA_LINE) * this.count_in_line;
   if (max > this.max_count)
    max = this.max_count;
   if (bUp)
   {
    // Scrolling one way: find the highest index already shown in the window, then add rows after it
    // up to max.
-   int num6 = 0;
+   int last_shown = 0;
    for (int index = 0; index < this.itemList.Count; ++index)
    {
-    if (num5 <= this.itemList[index].idx && this.itemList[index].idx <= max && num6 < this.itemList[index].idx)
-     num6 = this.itemList[index].idx;
+    if (min <= this.itemList[index].idx && this.itemList[index].idx <= max && last_shown < this.itemList[index].idx)
+     last_shown = this.itemList[index].idx;
    }
-   for (int index = num6 + 1; index < max; ++index)
+   for (int index = last_shown + 1; index < max; ++index)
    {
     xListViewItem xlistViewItem = this.addItem(false);
     if (this.isVScroll)
-     xlistViewItem.transform.localPosition = new Vector3(num4 * (float) (index % this.count_in_line), this.dist_per_line * (float) (-(double) (index / this.count_in_line) - 0.5), 0.0f);
+     xlistViewItem.transform.localPosition = new Vector3(cell_size * (index % this.count_in_line), this.dist_per_line * (-(index / this.count_in_line) - 0.5f), 0.0f);
     else
-     xlistViewItem.transform.localPosition = new Vector3(this.dist_per_line * ((float) (index / this.count_in_line) + 0.5f), -num4 * (float) (index % this.count_in_line + 0.5), 0.0f);
+     xlistViewItem.transform.localPosition = new Vector3(this.dist_per_line * (index / this.count_in_line + 0.5f), -cell_size * (index % this.count_in_line + 0.5f), 0.0f);
     this.SetItem(xlistViewItem, index);
    }
   }
   else
   {
    // Starts at the window's end, so with no shown index in the window rows are added from there.
-   int num6 = max;
+   int first_shown = max;
    for (int index = this.itemList.Count - 1; index >= 0; --index)
    {
-    if (num5 <= this.itemList[index].idx && this.itemList[index].idx <= max && num6 > this.itemList[index].idx)
-     num6 = this.itemList[index].idx;
+    if (min <= this.itemList[index].idx && this.itemList[index].idx <= max && first_shown > this.itemList[index].idx)
+     first_shown = this.itemList[index].idx;
    }
-   for (int index = num6 - 1; index >= num5; --index)
+   for (int index = first_shown - 1; index >= min; --index)
    {
     // Negative indices near the top of the list are skipped rather than drawn.
     if (index > -1)
     {
      xListViewItem xlistViewItem = this.addItem(false);
      if (this.isVScroll)
-      xlistViewItem.transform.localPosition = new Vector3(num4 * (float) (index % this.count_in_line), this.dist_per_line * (float) (-(double) (index / this.count_in_line) - 0.5), 0.0f);
+      xlistViewItem.transform.localPosition = new Vector3(cell_size * (index % this.count_in_line), this.dist_per_line * (-(index / this.count_in_line) - 0.5f), 0.0f);
      else
-      xlistViewItem.transform.localPosition = new Vector3(this.dist_per_line * ((float) (index / this.count_in_line) + 0.5f), -num4 * (float) (index % this.count_in_line + 0.5), 0.0f);
+      xlistViewItem.transform.localPosition = new Vector3(this.dist_per_line * (index / this.count_in_line + 0.5f), -cell_size * (index % this.count_in_line + 0.5f), 0.0f);
      this.SetItem(xlistViewItem, index);
     }
    }
@@ -244,7 +239,7 @@ public class xListView : xScroll
   Transform transform = GameObject.Instantiate<Transform>(this.base_item);
   transform.parent = this.contents;
   if (this.bRectTransform)
-   transform.transform.localScale *= 0.01f;
+   transform.localScale *= 0.01f;
   xListViewItem component = transform.GetComponent<xListViewItem>();
   component.gameObject.SetActive(true);
   if (zero_index)
@@ -285,7 +280,7 @@ public class xListView : xScroll
    if (this.itemList[index].idx == _idx)
     return this.itemList[index];
   }
-  return (xListViewItem) null;
+  return null;
  }
 
  private List<xListViewItem> GetItems()
@@ -301,9 +296,9 @@ public class xListView : xScroll
   if (this.itemList != null)
   {
    for (int index = this.itemList.Count - 1; index >= 0; --index)
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.itemList[index].gameObject);
+    UnityEngine.Object.Destroy(this.itemList[index].gameObject);
    this.itemList.Clear();
   }
-  this.itemList = (List<xListViewItem>) null;
+  this.itemList = null;
  }
 }

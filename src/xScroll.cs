@@ -6,10 +6,6 @@ using UnityEngine;
 [RequireComponent(typeof (BoxCollider))]
 public class xScroll : MonoBehaviour
 {
- public xScroll()
- {
- }
-
  /// <summary>
  /// Overscroll allowed past either edge, as a percentage of the panel's length along the scroll
  /// axis.
@@ -58,8 +54,8 @@ public class xScroll : MonoBehaviour
    component.size = new Vector3(w, h, 1f);
   component.center = Vector3.zero;
   this.mask_t.transform.localPosition = new Vector3(0.0f, h / 2f, 0.0f);
-  this.mask_b.transform.localPosition = new Vector3(0.0f, (float) (-(double) h / 2.0), 0.0f);
-  this.mask_l.transform.localPosition = new Vector3((float) (-(double) w / 2.0), 0.0f, 0.0f);
+  this.mask_b.transform.localPosition = new Vector3(0.0f, -h / 2f, 0.0f);
+  this.mask_l.transform.localPosition = new Vector3(-w / 2f, 0.0f, 0.0f);
   this.mask_r.transform.localPosition = new Vector3(w / 2f, 0.0f, 0.0f);
  }
 
@@ -76,7 +72,7 @@ public class xScroll : MonoBehaviour
 
  private void Start()
  {
-  if ((UnityEngine.Object) this.contents == (UnityEngine.Object) null)
+  if (this.contents == null)
   {
    Transform transform = new GameObject("ZeroPosition").transform;
    transform.parent = this.transform;
@@ -97,7 +93,7 @@ public class xScroll : MonoBehaviour
    this.limit = this.realSize.y - this.panelSize.y;
   else
    this.limit = this.realSize.x - this.panelSize.x;
-  if ((double) this.limit >= 0.0)
+  if (this.limit >= 0.0f)
    return;
   this.limit = 0.0f;
  }
@@ -110,7 +106,7 @@ public class xScroll : MonoBehaviour
   // 0.99, while a slow one falls toward 0.66.
   this.scroll_vector *= 0.99f - (1f - this.scroll_speed) * 0.33f;
   // Momentum stops once the squared speed drops below about 1e-4.
-  if ((double) this.scroll_vector.sqrMagnitude < 9.99999974737875E-05)
+  if (this.scroll_vector.sqrMagnitude < 0.0001f)
    this.bScrolling = false;
   else
    this.Move(this.scroll_vector);
@@ -124,35 +120,35 @@ public class xScroll : MonoBehaviour
   {
    // Clamps overscroll so the content never goes more than overLimitPulling percent of the panel
    // past either edge.
-   if ((double) this.contents.localPosition.y < -(double) this.panelSize.y * (double) this.overLimitPulling / 100.0)
+   if (this.contents.localPosition.y < -this.panelSize.y * this.overLimitPulling / 100f)
    {
-    this.contents.localPosition += new Vector3(0.0f, (float) -(double) this.contents.localPosition.y - this.panelSize.y * this.overLimitPulling / 100f, 0.0f);
+    this.contents.localPosition += new Vector3(0.0f, -this.contents.localPosition.y - this.panelSize.y * this.overLimitPulling / 100f, 0.0f);
    }
    else if (this.contents.localPosition.y > this.limit + this.panelSize.y * this.overLimitPulling / 100f)
    {
     this.StopScroll();
-    this.contents.localPosition += new Vector3(0.0f, (float) (-((double) this.contents.localPosition.y - (double) this.limit) + (double) this.panelSize.y * (double) this.overLimitPulling / 100.0), 0.0f);
+    this.contents.localPosition += new Vector3(0.0f, -(this.contents.localPosition.y - this.limit) + this.panelSize.y * this.overLimitPulling / 100f, 0.0f);
    }
   }
-  else if ((double) this.contents.localPosition.x > (double) this.panelSize.x * (double) this.overLimitPulling / 100.0)
+  else if (this.contents.localPosition.x > this.panelSize.x * this.overLimitPulling / 100f)
   {
-   this.contents.localPosition += new Vector3((float) (-(double) this.contents.localPosition.x + (double) this.panelSize.x * (double) this.overLimitPulling / 100.0), 0.0f, 0.0f);
+   this.contents.localPosition += new Vector3(-this.contents.localPosition.x + this.panelSize.x * this.overLimitPulling / 100f, 0.0f, 0.0f);
   }
   else if (this.contents.localPosition.x < -this.limit - this.panelSize.x * this.overLimitPulling / 100f)
   {
    this.StopScroll();
-   this.contents.localPosition += new Vector3((float) (-(double) this.contents.localPosition.x - (double) this.limit - (double) this.panelSize.x * (double) this.overLimitPulling / 100.0), 0.0f, 0.0f);
+   this.contents.localPosition += new Vector3(-this.contents.localPosition.x - this.limit - this.panelSize.x * this.overLimitPulling / 100f, 0.0f, 0.0f);
   }
   // OnMove fires at most once every 0.02 seconds, and only when the position changes at 0.01
   // precision; the argument is true when the value increased.
   if (this.OnMove != null && Time.realtimeSinceStartup - this.cur_move_time > 0.02f)
   {
-   int num = (int) (100f * (this.isVScroll ? this.contents.localPosition.y : this.contents.localPosition.x));
-   if (this.cur_move_val != num)
+   int new_value = (int) (100f * (this.isVScroll ? this.contents.localPosition.y : this.contents.localPosition.x));
+   if (this.cur_move_val != new_value)
    {
     this.cur_move_time = Time.realtimeSinceStartup;
-    this.OnMove(this.cur_move_val < num);
-    this.cur_move_val = num;
+    this.OnMove(this.cur_move_val < new_value);
+    this.cur_move_val = new_value;
    }
   }
   this.UpdateScrollBar();
@@ -178,7 +174,7 @@ public class xScroll : MonoBehaviour
  {
   if (this.isVScroll)
   {
-   if ((double) this.contents.localPosition.y < 0.0)
+   if (this.contents.localPosition.y < 0.0f)
    {
     this.StopScroll();
     xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -this.contents.localPosition.y);
@@ -189,7 +185,7 @@ public class xScroll : MonoBehaviour
     xCurve.addMoveY(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -(this.contents.localPosition.y - this.limit));
    }
   }
-  else if ((double) this.contents.localPosition.x < -(double) this.limit)
+  else if (this.contents.localPosition.x < -this.limit)
   {
    this.StopScroll();
    xCurve.addMoveX(this.contents.gameObject, xCurve.type_curve.bounce, 0.4f, -(this.contents.localPosition.x + this.limit));
@@ -209,13 +205,13 @@ public class xScroll : MonoBehaviour
   {
    bool bEnd = false;
    // 0.41 seconds covers the 0.4 second bounce tween.
-   xTimer.setTimer(0.41f, (xTimer.FunctionPointer) (() =>
+   xTimer.setTimer(0.41f, () =>
    {
     bEnd = true;
-   }));
+   });
    while (!bEnd)
    {
-    yield return (object) null;
+    yield return null;
     int new_value = (int) (100f * (this.isVScroll ? this.contents.localPosition.y : this.contents.localPosition.x));
     if (this.cur_move_val != new_value)
     {
@@ -229,12 +225,12 @@ public class xScroll : MonoBehaviour
 
  public void onDown()
  {
-  Vector3 vector3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+  Vector3 mouse_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
   // Hit region is the collider's rectangle in world space, rebuilt on every press so moves of the
   // panel are picked up.
   this.region = new Rect(this.transform.position.x - this.r.size.x / 2f + this.r.center.x, this.transform.position.y - this.r.size.y / 2f + this.r.center.y, this.r.size.x, this.r.size.y);
   this.RefreshLimit();
-  this.bDown = this.region.Contains(vector3);
+  this.bDown = this.region.Contains(mouse_pos);
   if (!this.bDown)
    return;
   this.MouseDown();
@@ -250,9 +246,9 @@ public class xScroll : MonoBehaviour
 
  public void onDrag()
  {
-  Vector3 vector3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+  Vector3 mouse_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
   // Drags count only after a press, only when the pointer moved, and only inside the press region.
-  if (!this.bDown || !(this.curDownPos != vector3) || !this.region.Contains(vector3))
+  if (!this.bDown || this.curDownPos == mouse_pos || !this.region.Contains(mouse_pos))
    return;
   this.MouseDrag();
  }
@@ -277,44 +273,44 @@ public class xScroll : MonoBehaviour
   if (this.bLockScroll)
   {
    // While locked, OnLockMouseMove fires only when the pointer's y changes at 0.01 precision.
-   int num = (int) (100.0 * (double) Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
-   if (this.cur_lock_move_val == num)
+   int new_value = (int) (100.0 * Camera.main.ScreenToWorldPoint(Input.mousePosition).y);
+   if (this.cur_lock_move_val == new_value)
     return;
-   this.cur_lock_move_val = num;
+   this.cur_lock_move_val = new_value;
    if (this.OnLockMouseMove == null)
     return;
    this.OnLockMouseMove();
   }
   else
   {
-   Vector3 vector3_1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+   Vector3 mouse_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
    Vector3 _move = Vector3.zero;
-   float num;
+   float dist;
    if (this.isVScroll)
    {
-    num = this.curDownPos.y - vector3_1.y;
-    _move = Vector3.down * num;
+    dist = this.curDownPos.y - mouse_pos.y;
+    _move = Vector3.down * dist;
    }
    else
    {
-    num = this.curDownPos.x - vector3_1.x;
-    _move = Vector3.left * num;
+    dist = this.curDownPos.x - mouse_pos.x;
+    _move = Vector3.left * dist;
    }
    if (this.bRectTransform)
     _move *= 100f;
    // Speed is a running average: each new sample, distance over time since curDownTime scaled by
    // 1/10, is averaged with the previous value.
-   this.curMoveSpeed = (float) ((double) num / ((double) Time.realtimeSinceStartup - (double) this.curDownTime) / 10.0) + this.curMoveSpeed;
+   this.curMoveSpeed = dist / (Time.realtimeSinceStartup - this.curDownTime) / 10f + this.curMoveSpeed;
    this.curMoveSpeed /= 2f;
    // A change of direction restarts the distance and the timing from this point.
-   if ((double) this.nMovedDist > 0.0 && (double) num < 0.0 || (double) this.nMovedDist < 0.0 && (double) num > 0.0)
+   if (this.nMovedDist > 0.0f && dist < 0.0f || this.nMovedDist < 0.0f && dist > 0.0f)
    {
-    this.nMovedDist = num;
+    this.nMovedDist = dist;
     this.curDownTime = Time.realtimeSinceStartup;
    }
    else
-    this.nMovedDist += num;
-   this.curDownPos = vector3_1;
+    this.nMovedDist += dist;
+   this.curDownPos = mouse_pos;
    this.Move(_move);
   }
  }
@@ -335,7 +331,7 @@ public class xScroll : MonoBehaviour
    this.scroll_speed = 0.2f / (0.2f + this.scroll_time);
    // Momentum is the accumulated distance times the absolute average speed, scaled by 100 into
    // content units.
-   this.scroll_vector = (this.isVScroll ? Vector3.down : Vector3.left) * this.nMovedDist * ((double) this.curMoveSpeed < 0.0 ? -this.curMoveSpeed : this.curMoveSpeed);
+   this.scroll_vector = (this.isVScroll ? Vector3.down : Vector3.left) * this.nMovedDist * (this.curMoveSpeed < 0.0f ? -this.curMoveSpeed : this.curMoveSpeed);
    this.scroll_vector *= 100f;
    this.CheckLimit();
   }
