@@ -4,9 +4,8 @@ using UnityEngine;
 public class xFade : MonoBehaviour
 {
 	public static GameObject fade_object;
-	public static BoxCollider b;
-	public static Camera     c;
-	public static SpriteRenderer r;
+	public static BoxCollider fade_collider;
+	public static SpriteRenderer fade_renderer;
 	public static bool isFade;
 	public static bool bFading = false;
 
@@ -32,20 +31,18 @@ public class xFade : MonoBehaviour
 			fade_object.transform.Translate(0, 0, 2);
 			fade_object.transform.localScale = new Vector3(100, 100, 0);
 			
-			r = fade_object.AddComponent<SpriteRenderer>();
+			fade_renderer = fade_object.AddComponent<SpriteRenderer>();
 			
-			Texture2D t = null;
-			if(t == null)
-			t = new Texture2D(100, 100, TextureFormat.RGB24, false);
-			r.sprite = Sprite.Create(t, new Rect(0,0,100,100), new Vector2(0.5f, 0.5f), 300.0f);
-			r.receiveShadows = false;
-			r.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-			r.color = new Color(0, 0, 0, 0f);
-			r.sortingOrder = -9999;
+			Texture2D t = new Texture2D(100, 100, TextureFormat.RGB24, false);
+			fade_renderer.sprite = Sprite.Create(t, new Rect(0,0,100,100), new Vector2(0.5f, 0.5f), 300.0f);
+			fade_renderer.receiveShadows = false;
+			fade_renderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+			fade_renderer.color = new Color(0, 0, 0, 0f);
+			fade_renderer.sortingOrder = -9999;
 
-			b = fade_object.AddComponent<BoxCollider>();
-			b.transform.localScale = new Vector3(12, 12, 0);
-			b.enabled = false;
+			fade_collider = fade_object.AddComponent<BoxCollider>();
+			fade_collider.transform.localScale = new Vector3(12, 12, 0);
+			fade_collider.enabled = false;
 
             fade_camera = new GameObject("xCameraFade");
             GameObject xSystem = GameObject.Find("xSystem");
@@ -72,7 +69,7 @@ public class xFade : MonoBehaviour
 
 	public static void setLockScreen(bool bLock)
 	{
-		b.enabled = bLock;
+		fade_collider.enabled = bLock;
 	}
 
 	public static void setBlack()
@@ -112,7 +109,7 @@ public class xFade : MonoBehaviour
 		if (bFading) return;
 
 		makeFade();
-		xCoroutine._start(_fade(false, r.color.a, false));
+		xCoroutine._start(_fade(false, fade_renderer.color.a, false));
 	}
 	public static void showFlip()
 	{
@@ -123,7 +120,7 @@ public class xFade : MonoBehaviour
 		if (bFading) return;
 
 		makeFade();
-		xCoroutine._start(_fade((isFade ? false : true), 1, bLockScreen));
+		xCoroutine._start(_fade(!isFade, 1, bLockScreen));
 	}
 
 	public static IEnumerator _fade(bool bShow, float fade_max, bool bLockScreen)
@@ -155,7 +152,7 @@ public class xFade : MonoBehaviour
 			else
 			{
 				spr.color = new Color(spr.color.r, spr.color.g, spr.color.b, (bShow ? fade_max : 0));
-				isFade = (bShow ? true : false);
+				isFade = bShow;
 
 				break;
 			}

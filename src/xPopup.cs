@@ -9,8 +9,8 @@ public class xPopup : MonoBehaviour
     public static GameObject root;
     public static int nPopupCount;
     public static GameObject fade;
-    public static BoxCollider b;
-    public static SpriteRenderer f;
+    public static BoxCollider fade_collider;
+    public static SpriteRenderer fade_renderer;
     public static xUIBtn fade_btn;
 
     [System.Serializable]
@@ -153,9 +153,6 @@ public class xPopup : MonoBehaviour
     public IEnumerator Start()
     {
 
-        this._in_direction = this._in_direction;
-        this._out_direction = this._out_direction;
-
         // Both run() and bLoad must be set before anything else happens. The border and motion
         // settings are copied only after this point, so edits made before then still take effect.
         while (!this.bReady || !this.bLoad)
@@ -190,7 +187,7 @@ public class xPopup : MonoBehaviour
             xPopup._camera.clearFlags = CameraClearFlags.Depth;
             xPopup._camera.orthographic = true;
             xPopup._camera.depth = 28;
-            xPopup._camera.cullingMask = 1 << 28;
+            xPopup._camera.cullingMask = 1 << (int)Layer_index.Popup;
         }
 
 
@@ -217,19 +214,19 @@ public class xPopup : MonoBehaviour
 
         }
         //? 페이드 연결
-        if (xPopup.f == null)
+        if (xPopup.fade_renderer == null)
         {
-            xPopup.f = xPopup.fade.AddComponent<SpriteRenderer>();
+            xPopup.fade_renderer = xPopup.fade.AddComponent<SpriteRenderer>();
 
             Texture2D tex = new Texture2D(100, 100, TextureFormat.RGB24, false);
             // A 100-pixel texture at 300 pixels per unit is 1/3 unit wide. At scale 100 the
             // backdrop is about 33 units across.
-            xPopup.f.sprite = Sprite.Create(tex, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 300f);
+            xPopup.fade_renderer.sprite = Sprite.Create(tex, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f), 300f);
 
-            xPopup.f.receiveShadows = false;
-            xPopup.f.color = new Color(0, 0, 0, 0f);
+            xPopup.fade_renderer.receiveShadows = false;
+            xPopup.fade_renderer.color = new Color(0, 0, 0, 0f);
             // The very low sorting order keeps the backdrop drawn beneath the popup sprites.
-            xPopup.f.sortingOrder = -9999;
+            xPopup.fade_renderer.sortingOrder = -9999;
 
         }
         if (xPopup.fade_btn == null)
@@ -248,16 +245,16 @@ public class xPopup : MonoBehaviour
         xPopup.fade_btn.action_target[0].Target = xPopup.popup_cur;
 
 
-        if (xPopup.b == null)
+        if (xPopup.fade_collider == null)
         {
-            xPopup.b = xPopup.fade.AddComponent<BoxCollider>();
+            xPopup.fade_collider = xPopup.fade.AddComponent<BoxCollider>();
             // The backdrop collider starts off. It is enabled only while the fade is shown, so
             // taps reach the backdrop only when a popup is open.
-            xPopup.b.enabled = false;
+            xPopup.fade_collider.enabled = false;
         }
 
         //? 콜라이더가 깊이가 없다고 계산에서 빠짐
-        BoxCollider box = (this.gameObject.AddComponent<BoxCollider>() as BoxCollider);
+        BoxCollider box = this.gameObject.AddComponent<BoxCollider>();
         // The collider is flattened to zero depth and its centre nudged slightly along z.
         box.center += new Vector3(0, 0, 0.0001f);
         box.size -= new Vector3(0, 0, box.size.z);
@@ -323,9 +320,9 @@ public class xPopup : MonoBehaviour
 
         // The fade is skipped when the backdrop already has the target alpha, as with a second
         // stacked popup, for non-popups, and when the backdrop went with the last popup's hide.
-        if (xPopup.f != null && f.color.a != this._popupFade && this._isPopup == true)
+        if (xPopup.fade_renderer != null && xPopup.fade_renderer.color.a != this._popupFade && this._isPopup == true)
         {
-            xPopup.b.enabled = true;
+            xPopup.fade_collider.enabled = true;
 
             float counter = 0;
 
@@ -336,11 +333,11 @@ public class xPopup : MonoBehaviour
                 // The fade-in takes about one second whatever move_speed is.
                 if (counter < 1.0f)
                 {
-                    xPopup.f.color = new Color(0f, 0f, 0f, this._popupFade * (xCurve.get(xCurve.type_curve.sin_slow, counter)));
+                    xPopup.fade_renderer.color = new Color(0f, 0f, 0f, this._popupFade * (xCurve.get(xCurve.type_curve.sin_slow, counter)));
                 }
                 else
                 {
-                    xPopup.f.color = new Color(0f, 0f, 0f, this._popupFade);
+                    xPopup.fade_renderer.color = new Color(0f, 0f, 0f, this._popupFade);
                     break;
                 }
 
@@ -362,7 +359,7 @@ public class xPopup : MonoBehaviour
         //? 페이드 처리
         if (xPopup.nPopupCount == 0)
         {
-            if (this._isPopup == true && xPopup.f != null)
+            if (this._isPopup == true && xPopup.fade_renderer != null)
             {
                 this.counter = 0;
 
@@ -373,19 +370,19 @@ public class xPopup : MonoBehaviour
 
                     if (counter < 1.0f)
                     {
-                        xPopup.f.color = new Color(0f, 0f, 0f, this._popupFade * (1 - xCurve.get(xCurve.type_curve.sin_slow, counter)));
+                        xPopup.fade_renderer.color = new Color(0f, 0f, 0f, this._popupFade * (1 - xCurve.get(xCurve.type_curve.sin_slow, counter)));
                     }
                     else
                     {
-                        xPopup.f.color = new Color(0f, 0f, 0f, 0f);
-                        Object.Destroy(xPopup.f.sprite.texture);
-                        Object.Destroy(xPopup.f.sprite);
-                        Object.Destroy(xPopup.f.gameObject);
+                        xPopup.fade_renderer.color = new Color(0f, 0f, 0f, 0f);
+                        Object.Destroy(xPopup.fade_renderer.sprite.texture);
+                        Object.Destroy(xPopup.fade_renderer.sprite);
+                        Object.Destroy(xPopup.fade_renderer.gameObject);
                         break;
                     }
                     yield return null;
                 }
-                xPopup.b.enabled = false;
+                xPopup.fade_collider.enabled = false;
             }
         }
 

@@ -26,13 +26,13 @@ public class PopupTests : HostTest
 		p.bLoad = true;
 		Host.Run(0.1f);
 		Assert.True(Pos(p).y > 1, "starts above, at its hide position");
-		Assert.True(xPopup.f.color.a > 0 && xPopup.f.color.a < 0.4f);
+		Assert.True(xPopup.fade_renderer.color.a > 0 && xPopup.fade_renderer.color.a < 0.4f);
 		Host.Run(0.4f);
-		Assert.True(xPopup.f.color.a < 0.2f, "the backdrop takes about a second");
+		Assert.True(xPopup.fade_renderer.color.a < 0.2f, "the backdrop takes about a second");
 		Host.Run(0.8f);
 		Assert.Equal(new Vector3(0, 0, -1), Pos(p));
-		Assert.Equal(0.4f, xPopup.f.color.a, 3);
-		Assert.True(xPopup.b.enabled);
+		Assert.Equal(0.4f, xPopup.fade_renderer.color.a, 3);
+		Assert.True(xPopup.fade_collider.enabled);
 		Assert.Equal(-2, xPopup.camera_object.transform.position.z, 3);
 	}
 
@@ -75,7 +75,7 @@ public class PopupTests : HostTest
 		Assert.Equal(28, child.layer);
 		Assert.Equal(a.gameObject, xPopup.popup_cur);
 		Assert.Equal(-2, xPopup.camera_object.transform.position.z, 3);
-		Assert.Equal(0.4f, xPopup.f.color.a, 3);
+		Assert.Equal(0.4f, xPopup.fade_renderer.color.a, 3);
 		xPopup c = Make(true, q => q.motion.TaktadadakCount = 3);
 		Host.Run(0.1f);
 		c.SendMessage("xUI_OnHide");

@@ -177,7 +177,7 @@ public class ScreensTests : HostTest
 		Assert.Equal(1, loaded);
 	}
 
-	static float Alpha => xFade.r.color.a;
+	static float Alpha => xFade.fade_renderer.color.a;
 
 	[Fact]
 	public void FadeShowsHidesAndFlips() {
@@ -185,7 +185,7 @@ public class ScreensTests : HostTest
 		xFade.showBlack();
 		Host.Run(0.25f);
 		Assert.InRange(Alpha, 0.5f, 0.99f);
-		Assert.True(xFade.b.enabled);
+		Assert.True(xFade.fade_collider.enabled);
 		Host.Run(0.1f);
 		Assert.Equal(1, Alpha);
 		xFade.hide();
@@ -193,7 +193,7 @@ public class ScreensTests : HostTest
 		Assert.InRange(Alpha, 0.5f, 0.9f);
 		Host.Run(0.25f);
 		Assert.Equal(0, Alpha);
-		Assert.False(xFade.b.enabled || xFade.fade_camera.activeSelf);
+		Assert.False(xFade.fade_collider.enabled || xFade.fade_camera.activeSelf);
 		xFade.showFlip();
 		Host.Run(0.35f);
 		Assert.True(Alpha == 1 && xFade.fade_camera.activeSelf);
@@ -206,9 +206,9 @@ public class ScreensTests : HostTest
 	public void FadeSetBlackLocksAsAskedAndCallsWhileFadingAreIgnored() {
 		new GameObject("cam", typeof(Camera)) { tag = "MainCamera" };
 		xFade.setBlack(false);
-		Assert.True(Alpha == 1 && xFade.isFade && !xFade.b.enabled);
+		Assert.True(Alpha == 1 && xFade.isFade && !xFade.fade_collider.enabled);
 		xFade.setBlack();
-		Assert.True(xFade.b.enabled);
+		Assert.True(xFade.fade_collider.enabled);
 		xFade.hide();
 		Host.Run(0.4f);
 		xFade.setBlack();
@@ -223,7 +223,7 @@ public class ScreensTests : HostTest
 		Host.Step();
 		xFade.hide();
 		Host.Run(0.4f);
-		Assert.True(Alpha == 0.5f && !xFade.b.enabled);
+		Assert.True(Alpha == 0.5f && !xFade.fade_collider.enabled);
 	}
 
 	static xUIBtn.init_target T(GameObject g, ClickAction a) => new xUIBtn.init_target { Target = g, action = a };
