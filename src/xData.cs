@@ -230,7 +230,7 @@ public class xData
     }
     else if (_T == typeof(float))
     {
-      return string.Empty + PlayerPrefs.GetFloat(key, (float)0);
+      return string.Empty + PlayerPrefs.GetFloat(key, 0f);
     }
     else if (_T == typeof(string))
     {
@@ -392,8 +392,8 @@ public class xData
   }
   public static void saveChapterData(int nChap , CHAP_DATA_INDEX cidx , STAGE_BIT_SPEC bit_index , bool bFlag)
   {
-    int index = 3;
-    index +=( 17* (nChap-1));//챕터 인덱싱
+    int index = (int)META_DATA_INDEX.ChapterDataBasePointer;
+    index +=( (int)CHAP_DATA_INDEX.SIZE* (nChap-1));//챕터 인덱싱
 
     switch(cidx)
     {
@@ -462,10 +462,10 @@ public class xData
 
     val += "\r\n";
 
-    for (int i = 3; i < array.Length; i++)
+    for (int i = (int)META_DATA_INDEX.ChapterDataBasePointer; i < array.Length; i++)
     {
-      if ((i - 3) % 17 == 0)val +="  /  ";
-      else if ((i - 3) % 17 % 4 == 0)val +=" ";
+      if ((i - (int)META_DATA_INDEX.ChapterDataBasePointer) % (int)CHAP_DATA_INDEX.SIZE == 0)val +="  /  ";
+      else if ((i - (int)META_DATA_INDEX.ChapterDataBasePointer) % (int)CHAP_DATA_INDEX.SIZE % 4 == 0)val +=" ";
 
       val += array[i].ToString();
     }

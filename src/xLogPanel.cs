@@ -14,7 +14,7 @@ public class xLogPanel : MonoBehaviour
     void OnEnable()
     {
         gameObject.name = "xLogPanel";
-        gameObject.layer = 31;
+        gameObject.layer = (int)xFade.Layer_index.System;
         // With an 800x600 screen, this places the panel at (-4, 3, 0).
         transform.position = new Vector3(-Screen.width / 200.0f, Screen.height / 200.0f, 0.0f);
 
@@ -53,8 +53,7 @@ public class xLogPanel : MonoBehaviour
 
         if (_logType == LogType.Error || _logType == LogType.Exception)
         {
-            string str = string.Format("{0}\n{1}", _logString, _stackTrace);
-            mTextFont.TEXT += str;
+            mTextFont.TEXT += string.Format("{0}\n{1}", _logString, _stackTrace);
         }
         else
         {

@@ -9,45 +9,45 @@ public class xMath
 	public float  tension = 1f;				// 중간 개입 값
 
 	// G_TYPE에 따른 범위 퍼센트 반환
-	public static float RangePerDef(int G_TYPE, float per)
+	public static float RangePerDef(int g_type, float per)
 	{
-		switch (G_TYPE)
+		switch (g_type)
 		{
-			case 1:
+			case (int)G_TYPE.TYPE_UP_FAST:
 				return Mathf.Sin(per * 1.5f);
-			case 2:
+			case (int)G_TYPE.TYPE_DOWN_SLOW:
 				return Mathf.Sin(per * 1.5f + 1.5f);
-			case 3:
+			case (int)G_TYPE.TYPE_DOWN_FAST:
 				return Mathf.Sin(per * 1.5f + 3) + 1;
-			case 4:
+			case (int)G_TYPE.TYPE_UP_SLOW:
 				return Mathf.Sin(per * 1.5f + 4.5f) + 1;
 		}
-		return (float)(per / 100);
+		return per / 100;
 	}
 
 	// 범위내 퍼센트 값 G_TYPE에 따라서 다르게 설정하기
-	public static float RangePer(float min, float max, int G_TYPE, float per)
+	public static float RangePer(float min, float max, int g_type, float per)
 	{
-		if (G_TYPE == 1) return min + (max - min) * (Mathf.Sin(per * 1));
-		else if (G_TYPE == 2) return min + (max - min) * (Mathf.Sin(per * 1 + 1.5f));
-		else if (G_TYPE == 3) return min + (max - min) * (Mathf.Sin(per * 1 + 3) + 1);
-		else if (G_TYPE == 4) return min + (max - min) * (Mathf.Sin(per * 1 + 4.5f) + 1);
+		if (g_type == (int)G_TYPE.TYPE_UP_FAST) return min + (max - min) * (Mathf.Sin(per * 1));
+		else if (g_type == (int)G_TYPE.TYPE_DOWN_SLOW) return min + (max - min) * (Mathf.Sin(per * 1 + 1.5f));
+		else if (g_type == (int)G_TYPE.TYPE_DOWN_FAST) return min + (max - min) * (Mathf.Sin(per * 1 + 3) + 1);
+		else if (g_type == (int)G_TYPE.TYPE_UP_SLOW) return min + (max - min) * (Mathf.Sin(per * 1 + 4.5f) + 1);
 
 		return min + (max - min) * (per / 100);
 	}
 
 	// 지정된 값에 따른 일정 범위 퍼센트 구하기
-	public static float RangePerTension(float min, float max, int G_TYPE, float per, float tension)
+	public static float RangePerTension(float min, float max, int g_type, float per, float tension)
 	{
 		float from = min + (max - min) * (per);
 		float to   = 0.0f;
 
-		switch (G_TYPE)
+		switch (g_type)
 		{
-			case 1:  to = min + (max - min) * (Mathf.Sin(per * 1.5f));       break;
-			case 2:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 1.5f)); break;
-			case 3:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 3) + 1);   break;
-			case 4:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 4.5f) + 1);    break;
+			case (int)G_TYPE.TYPE_UP_FAST:  to = min + (max - min) * (Mathf.Sin(per * 1.5f));       break;
+			case (int)G_TYPE.TYPE_DOWN_SLOW:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 1.5f)); break;
+			case (int)G_TYPE.TYPE_DOWN_FAST:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 3) + 1);   break;
+			case (int)G_TYPE.TYPE_UP_SLOW:  to = min + (max - min) * (Mathf.Sin(per * 1.5f + 4.5f) + 1);    break;
 			default: return from;
 		}
 		
