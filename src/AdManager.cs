@@ -65,7 +65,7 @@ public class AdManager : MonoBehaviour
 
         // bBannerLoaded is static, so if a banner already loaded, Start exits without initializing
         // or requesting again.
-        if (bBannerLoaded == true)
+        if (bBannerLoaded)
             yield break;
 
         // Only the Android app id is passed here; the iOS ids are never read by the shown code.
@@ -86,9 +86,7 @@ public class AdManager : MonoBehaviour
 
     public void RequestRewardviewAd()
     {
-        string adUnitId = "";
-
-        adUnitId = and_rew_id;
+        string adUnitId = and_rew_id;
         AdRequest request = new AdRequest.Builder().Build();
         Rewardview.LoadAd(request, adUnitId);
 
@@ -133,9 +131,7 @@ public class AdManager : MonoBehaviour
 
     public void RequestBannerAd()
     {
-        string adUnitId = "";
-
-        adUnitId = and_ban_id;
+        string adUnitId = and_ban_id;
         bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
         AdRequest request = new AdRequest.Builder().Build();
@@ -158,7 +154,7 @@ public class AdManager : MonoBehaviour
     {
         // Hiding before the first load is ignored, so the banner cannot be hidden while it is
         // still loading.
-        if (bBannerLoaded == false)
+        if (!bBannerLoaded)
             return;
 
         fBanner_Hide_Time = 0;
@@ -181,9 +177,7 @@ public class AdManager : MonoBehaviour
 
     public void RequestinterstitialAdAd()
     {
-        string adUnitId = "";
-
-        adUnitId = and_int_id;
+        string adUnitId = and_int_id;
         interstitialAd = new InterstitialAd(adUnitId);
         AdRequest request = new AdRequest.Builder().Build();
         interstitialAd.LoadAd(request);

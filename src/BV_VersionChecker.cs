@@ -21,7 +21,7 @@ public class BV_VersionChecker : MonoBehaviour
         }
         // bUpdate stays false when offline or when the check fails, so the game goes straight to
         // scene 1.
-        if (bUpdate == true)
+        if (bUpdate)
         {
             PopupUpdate.SetActive(true);
         }
@@ -62,7 +62,7 @@ public class BV_VersionChecker : MonoBehaviour
             }
         }
 
-        if (bError == false)
+        if (!bError)
         {
             System.Version verApp;
             System.Version verGoogle;

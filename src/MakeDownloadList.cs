@@ -44,33 +44,33 @@ public class MakeDownloadList : MonoBehaviour
                     }
                 }
 
-                string _ = (++cnt).ToString();
+                string tree_list = (++cnt).ToString();
                 if (index == -1)
                 {
-                    bool b = false;
-                    if (bTitle) _ += "\r\n1," + name;
+                    bool inserted = false;
+                    if (bTitle) tree_list += "\r\n1," + name;
 
                     for (int i = 1; i < readtxt.Length; ++i)
                     {
-                        if (!bTitle && !b && readtxt[i].StartsWith("4")) // title_fontmap.dat 이 담긴 download3 폴더 위로 추가해주어야 한다.
+                        if (!bTitle && !inserted && readtxt[i].StartsWith("4")) // title_fontmap.dat 이 담긴 download3 폴더 위로 추가해주어야 한다.
                         {
-                            _ += "\r\n3," + name;
+                            tree_list += "\r\n3," + name;
 
-                            b = true;
+                            inserted = true;
                         }
-                        _ += "\r\n" + readtxt[i].Trim();
+                        tree_list += "\r\n" + readtxt[i].Trim();
                     }
-                    if(!bTitle && !b) _ += "\r\n3," + name;
+                    if(!bTitle && !inserted) tree_list += "\r\n3," + name;
 
                     xFile.Write(to_path + name + (name.EndsWith(".txt") ? string.Empty : ".txt"), str_list, false);
                 }
                 else
                 {
                     for (int i = 1; i < readtxt.Length; ++i)
-                        _ += "\r\n" + readtxt[i].Trim();
+                        tree_list += "\r\n" + readtxt[i].Trim();
                 }
                     
-                xFile.Write(to_path + "_TREE_LIST.txt", _, false);
+                xFile.Write(to_path + "_TREE_LIST.txt", tree_list, false);
             }
         }
     }
@@ -82,9 +82,9 @@ public class MakeDownloadList : MonoBehaviour
         {
             foreach (string str_path in arr_file)
             {
-                string _ = str_path.Substring(str_root.Length).Replace('\\', '/');
+                string rel_path = str_path.Substring(str_root.Length).Replace('\\', '/');
 
-                str_list += "\r\n" + (str_sub_path + _);
+                str_list += "\r\n" + (str_sub_path + rel_path);
             }
         }
     }

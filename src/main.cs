@@ -99,8 +99,8 @@ public class main : MonoBehaviour
 			AndroidJavaClass jclass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject obj_currentActivity = jclass.GetStatic<AndroidJavaObject>("currentActivity");
 			AndroidJavaObject packageManager = obj_currentActivity.Call<AndroidJavaObject>("getPackageManager");
-			AndroidJavaObject intent1 = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { "com.samsung.android.calendar" });
-			obj_currentActivity.Call("startActivity",new object[]{ intent1 });
+			AndroidJavaObject intent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { "com.samsung.android.calendar" });
+			obj_currentActivity.Call("startActivity",new object[]{ intent });
 		}
 		catch (System.Exception)
 		{
@@ -372,7 +372,6 @@ public class main : MonoBehaviour
 		// match the page order.
 		sidx = strPage.IndexOf ("현재</");
 		if (sidx > -1) {
-			int nRet = 0;
 			string sValue = string.Empty;
 			sidx = strPage.IndexOf ("<em>", sidx);
 			eidx = strPage.IndexOf ("<span>℃", sidx);

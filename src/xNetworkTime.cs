@@ -67,22 +67,22 @@ public class xNetworkTime : MonoBehaviour
 		{
 			return false;
 		}
-		string temp = PlayerPrefs.GetString ("sysString", string.Empty);
-		if (temp.Length == 0)
+		string savedTime = PlayerPrefs.GetString ("sysString", string.Empty);
+		if (savedTime.Length == 0)
 		{
 			PlayerPrefs.SetString ("sysString", dt.ToBinary ().ToString ());
 			return true;
 		}
 		else
 		{
-			long lTime = System.Convert.ToInt64 (temp);
+			long lTime = System.Convert.ToInt64 (savedTime);
 			DateTime oldTime = System.DateTime.FromBinary (lTime);
 
-			DateTime day = new DateTime(dt.Year, dt.Month, dt.Day);
-			DateTime day2 = new DateTime(oldTime.Year, oldTime.Month, oldTime.Day);
+			DateTime today = new DateTime(dt.Year, dt.Month, dt.Day);
+			DateTime savedDay = new DateTime(oldTime.Year, oldTime.Month, oldTime.Day);
 
 			// Compares dates only, so 23:59 followed by 00:01 the next day counts as one day.
-			int days = (day - day2).Days;
+			int days = (today - savedDay).Days;
 
 			if (days >= 1)
 			{

@@ -51,13 +51,12 @@ namespace ChatServer
 
             // 소켓을 설정한다.
             IPAddress ipAddr = IPAddress.Parse(addr);
-            int _port = System.Convert.ToInt32(port);
 
             SocketTCP = new System.Net.Sockets.Socket(System.Net.Sockets.AddressFamily.InterNetwork, System.Net.Sockets.SocketType.Stream, System.Net.Sockets.ProtocolType.Tcp);
             SocketTCP.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.ReceiveTimeout, 10000);
             SocketTCP.SetSocketOption(System.Net.Sockets.SocketOptionLevel.Socket, System.Net.Sockets.SocketOptionName.SendTimeout, 10000);
 
-            IPEndPoint ipep = new IPEndPoint(ipAddr, _port);
+            IPEndPoint ipep = new IPEndPoint(ipAddr, port);
             SocketTCP.Connect(ipep);
 
             packetRoutine = StartCoroutine(PacketProc());
@@ -69,7 +68,7 @@ namespace ChatServer
         {
             try
             {
-                if (SocketTCP != null && SocketTCP.Connected == true)
+                if (SocketTCP != null && SocketTCP.Connected)
                 {
                     byte[] sendPacket = new byte[0x1000];
 
@@ -111,9 +110,8 @@ namespace ChatServer
                 {
                     byte[] receive = new byte[0x1000];
 
-                    int byteLen = -1;
                     int readLen = Math.Min(SocketTCP.Available, Math.Min(receive.Length, buffer.Length - recvlen));
-                    byteLen = SocketTCP.Receive(receive, readLen, SocketFlags.None);
+                    int byteLen = SocketTCP.Receive(receive, readLen, SocketFlags.None);
                     if (0 < byteLen)
                     {
                         System.Buffer.BlockCopy(receive, 0, buffer, recvlen, byteLen);
@@ -165,7 +163,7 @@ namespace ChatServer
             if (UserPrefabs == null || type < 0 || type >= UserPrefabs.Length)
                 return;
 
-            GameObject player = (GameObject)GameObject.Instantiate(UserPrefabs[type], pos, Quaternion.identity);
+            GameObject player = GameObject.Instantiate(UserPrefabs[type], pos, Quaternion.identity);
             xxPlayer script = player.GetComponent<xxPlayer>();
             script.myMove = move;
             script.SetDirection(dir);
@@ -220,7 +218,7 @@ namespace ChatServer
         void OnDestroy()
         {
 
-            if (SocketTCP != null && SocketTCP.Connected == true)
+            if (SocketTCP != null && SocketTCP.Connected)
             {
                 WriteLine("DISCONNECT");
                 System.Threading.Thread.Sleep(500);

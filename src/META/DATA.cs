@@ -35,9 +35,6 @@ namespace META
         {
             // MetaBase
             {
-                // st is set here but never read again.
-                float st = Time.timeSinceLevelLoad;
-
                 logMsg = "▶(0/9) Base Metadata List Download from Server";
                 load_state_message(logMsg);
 
@@ -64,7 +61,7 @@ namespace META
                 logMsg = "▶(1/9) StageData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Stage(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Stage(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // RoundData
@@ -80,7 +77,7 @@ namespace META
                 logMsg = "▶(2/9) RoundData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Round(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Round(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // CharData
@@ -96,7 +93,7 @@ namespace META
                 logMsg = "▶(3/9) CharData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Char(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Char(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // SkillData
@@ -112,7 +109,7 @@ namespace META
                 logMsg = "▶(4/9) SkillData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Skill(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Skill(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // ItemData
@@ -128,7 +125,7 @@ namespace META
                 logMsg = "▶(5/9) ItemData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Item(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Item(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // EffectData
@@ -144,7 +141,7 @@ namespace META
                 logMsg = "▶(6/9) EffectData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Effect(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Effect(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // AssetData
@@ -160,7 +157,7 @@ namespace META
                 logMsg = "▶(7/9) AssetData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Asset(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Asset(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // BackgroundData
@@ -176,7 +173,7 @@ namespace META
                 logMsg = "▶(8/9) BackgroundData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Background(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Background(m.url, dvc_ver < svr_ver, svr_ver));
             }
 
             // SoundData
@@ -192,7 +189,7 @@ namespace META
                 logMsg = "▶(9/9) SoundData from " + ((dvc_ver < svr_ver) ? "Server" : "Device");
                 load_state_message(logMsg);
 
-                yield return me.StartCoroutine(LoadData_Sound(m.url, (dvc_ver < svr_ver) ? true : false, svr_ver));
+                yield return me.StartCoroutine(LoadData_Sound(m.url, dvc_ver < svr_ver, svr_ver));
             }
         }
 
@@ -211,8 +208,7 @@ namespace META
             yield return www;
             if (string.IsNullOrEmpty(www.error))
             {
-                List<MetaData> mList = CSVReader.MakeList<MetaData>(www.text);
-                mList_MetaData = mList;
+                mList_MetaData = CSVReader.MakeList<MetaData>(www.text);
             }
 
             bMetaDataLoaded = true;
@@ -393,9 +389,7 @@ namespace META
 
             // The parsed list replaces the static field in one assignment, so readers see either
             // the old list or the new one.
-            List<StageData> mList = null;
-            mList = CSVReader.MakeList<StageData>(str);
-            mList_StageData = mList;
+            mList_StageData = CSVReader.MakeList<StageData>(str);
 
             // This waits one more frame before the next table starts.
             yield return null;
@@ -429,9 +423,7 @@ namespace META
 
 
 
-            List<RoundData> mList = null;
-            mList = CSVReader.MakeList<RoundData>(str);
-            mList_RoundData = mList;
+            mList_RoundData = CSVReader.MakeList<RoundData>(str);
 
             yield return null;
         }
@@ -464,9 +456,7 @@ namespace META
 
 
 
-            List<CharData> mList = null;
-            mList = CSVReader.MakeList<CharData>(str);
-            mList_CharData = mList;
+            mList_CharData = CSVReader.MakeList<CharData>(str);
 
             yield return null;
         }
@@ -499,9 +489,7 @@ namespace META
 
 
 
-            List<SkillData> mList = null;
-            mList = CSVReader.MakeList<SkillData>(str);
-            mList_SkillData = mList;
+            mList_SkillData = CSVReader.MakeList<SkillData>(str);
 
             yield return null;
         }
@@ -534,9 +522,7 @@ namespace META
 
 
 
-            List<ItemData> mList = null;
-            mList = CSVReader.MakeList<ItemData>(str);
-            mList_ItemData = mList;
+            mList_ItemData = CSVReader.MakeList<ItemData>(str);
 
             yield return null;
         }
@@ -569,9 +555,7 @@ namespace META
 
 
 
-            List<EffectData> mList = null;
-            mList = CSVReader.MakeList<EffectData>(str);
-            mList_EffectData = mList;
+            mList_EffectData = CSVReader.MakeList<EffectData>(str);
 
             yield return null;
         }
@@ -604,9 +588,7 @@ namespace META
 
 
 
-            List<AssetData> mList = null;
-            mList = CSVReader.MakeList<AssetData>(str);
-            mList_AssetData = mList;
+            mList_AssetData = CSVReader.MakeList<AssetData>(str);
 
             yield return null;
         }
@@ -639,9 +621,7 @@ namespace META
 
 
 
-            List<BackgroundData> mList = null;
-            mList = CSVReader.MakeList<BackgroundData>(str);
-            mList_BackgroundData = mList;
+            mList_BackgroundData = CSVReader.MakeList<BackgroundData>(str);
 
             yield return null;
         }
@@ -674,9 +654,7 @@ namespace META
 
 
 
-            List<SoundData> mList = null;
-            mList = CSVReader.MakeList<SoundData>(str);
-            mList_SoundData = mList;
+            mList_SoundData = CSVReader.MakeList<SoundData>(str);
 
             yield return null;
         }

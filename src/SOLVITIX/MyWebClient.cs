@@ -30,8 +30,8 @@ namespace SOLVITIX
                 return sslPolicyErrors == SslPolicyErrors.None;
             };
 
-            this.DownloadProgressChanged += new DownloadProgressChangedEventHandler(this.OnDownloadProgressChanged);
-            this.DownloadFileCompleted += new System.ComponentModel.AsyncCompletedEventHandler(this.OnDownloadFileCompleted);
+            this.DownloadProgressChanged += this.OnDownloadProgressChanged;
+            this.DownloadFileCompleted += this.OnDownloadFileCompleted;
         }
 
         /// <summary>

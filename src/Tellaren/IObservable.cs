@@ -9,7 +9,7 @@ namespace Tellaren
     public interface IObservable : IEnumerable
     {
         /// <summary>
-        /// The newly assigned state on chang.
+        /// Raised when the state changes.
         /// </summary>
         event Action StateChangedHandler;
     }
