@@ -7,16 +7,16 @@ using System.Collections;
 /// </summary>
 public class shaderController : MonoBehaviour {
 
-        Material m = null;
+        Material material = null;
         float counter;
 
         void OnEnable() {
-            this.m = GetComponent<SpriteRenderer>().material;
+            this.material = GetComponent<SpriteRenderer>().material;
             // A new Material is created each time OnEnable runs; the renderer's copy read above, or
             // the one made on an earlier enable, is released first.
-            Destroy(this.m);
-            m = new Material(Shader.Find("xShader/base_draw"));
-            GetComponent<SpriteRenderer>().material = m;
+            Destroy(this.material);
+            material = new Material(Shader.Find("xShader/base_draw"));
+            GetComponent<SpriteRenderer>().material = material;
 
             StartCoroutine(eff());
         }
@@ -24,7 +24,7 @@ public class shaderController : MonoBehaviour {
         void Start() {}
 
         void OnDestroy() {
-            Destroy(m);
+            Destroy(material);
         }
 
 

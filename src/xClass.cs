@@ -7,16 +7,12 @@ using System.Collections.Generic;
 
 public class xClass
 {
-    private static System.Action fo=null;
-
     public xClass() { }
     
     public static void test()
     {
-        x_i _res = null;
         make<x_i>((new_data) =>
         {
-            _res = new_data;
             xTimer.setTimer(3f, () => {
                 new_data.kill();
                 xTimer.setTimer(5f, () => {

@@ -110,7 +110,7 @@ public class xFile
     ///////////////////////////////////////////////////////////////
     public static byte[] ReadBytesLocal(string filepath)
     {
-        return ReadBytes(LOCAL_PATH_ + filepath); ;
+        return ReadBytes(LOCAL_PATH_ + filepath);
     }
     public static byte[] ReadBytes(string filepath)
     {

@@ -14,22 +14,22 @@ public class xLocalImageLoad : MonoBehaviour
 
 		tex.LoadImage(bytes);
 
-		Color[] ColorArr = tex.GetPixels();
+		Color[] colors = tex.GetPixels();
 		// Paints at most the first 2000 pixels white.
-		for (int i = 0; i < 2000 && i < ColorArr.Length; i++)
+		for (int i = 0; i < 2000 && i < colors.Length; i++)
 		{
-			ColorArr [i] = Color.white;
+			colors [i] = Color.white;
 		}
-		tex.SetPixels (ColorArr);
+		tex.SetPixels (colors);
 		tex.Apply();
 		//createImage 
-		Sprite sprite1 = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-		sprite1.vertices[3] = new Vector2(sprite1.vertices[3].x/2, sprite1.vertices[3].y/2);
-		spr.sprite = sprite1;
+		Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
+		sprite.vertices[3] = new Vector2(sprite.vertices[3].x/2, sprite.vertices[3].y/2);
+		spr.sprite = sprite;
 
-		foreach(Vector2 v in sprite1.uv){
+		foreach(Vector2 v in sprite.uv){
 		}
-		foreach(Vector2 v in sprite1.vertices){
+		foreach(Vector2 v in sprite.vertices){
 		}
 	}
 	

@@ -5,8 +5,6 @@ public class xMoviePlayer : MonoBehaviour
 {
     public static void ShowMovie(string path)
     {
-        string p = path;
-        string str = string.Empty;
 		Handheld.PlayFullScreenMovie(path, Color.black, FullScreenMovieControlMode.CancelOnInput);
     }
 

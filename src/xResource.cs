@@ -37,7 +37,7 @@ public class xResource
 
     storage = new Dictionary<string, xResourceObject>();
   }
-  public static bool CheckComponenet(string line, ref GameObject target)
+  public static bool CheckComponent(string line, ref GameObject target)
   {
     if (target == null)
     {
@@ -107,7 +107,7 @@ public class xResource
         xUIManager.me.zeroPositionClone = new GameObject("newZeroPos");
       }
 
-      root.gameObject = (GameObject)MonoBehaviour.Instantiate(xUIManager.me.zeroPositionClone);
+      root.gameObject = MonoBehaviour.Instantiate(xUIManager.me.zeroPositionClone);
       root.gameObject.name = "■" + obj_name + "■";
       root.gameObject.transform.parent = xUIManager.me.zeroPosition;
       root.gameObject.transform.localPosition = Vector3.zero;
@@ -159,7 +159,7 @@ public class xResource
       // and it creates no node.
       if (cur.depth < cur_depth)
       {
-        bool bComponentCommand = CheckComponenet(s_cur.Trim(), ref cur.gameObject);
+        bool bComponentCommand = CheckComponent(s_cur.Trim(), ref cur.gameObject);
         if (bComponentCommand) continue;
       }
 

@@ -132,8 +132,8 @@ public class xResourceObject
 		// Get Prefab and type
 		int type = 0;
 		UnityEngine.Object obj = null;
-		var img = strs[1];
-		switch (img)
+		var kind = strs[1];
+		switch (kind)
 		{
 		case "button":
 			{
@@ -381,15 +381,15 @@ public class xResourceObject
 			// Field 6 is an optional scale, passed on as text, defaulting to "1".
 			string scale = strs.Length >= 7 ? strs[6] : "1";
 
-			SkeletonAnimation go = xSpine.LoadSpineObject(
+			SkeletonAnimation skeleton = xSpine.LoadSpineObject(
 				xFile.LOCAL_PATH_+strs[4],
 				strs[5],
 				scale);
 
 			// If the Spine object fails to load, nothing is created and null is returned.
-			if( go != null )
+			if( skeleton != null )
 			{
-				newItem = go.gameObject;
+				newItem = skeleton.gameObject;
 				newItem.transform.localPosition = pos;
 				// Assigning Transform.parent keeps the world position, so pos is not reinterpreted
 				// relative to _parent here.

@@ -262,13 +262,13 @@ public class xSheet : MonoBehaviour {
 				table.columns[i].headerIcon = null;
 			}
 		}
-		List<SortBase> sb = new List<SortBase>();
+		List<SortBase> rows = new List<SortBase>();
 		for( int i = 0; i < table.data.Count; i++ )
 		{
-			SortBase b = new SortBase();
-			b.idx = i;
-			b.name = table.data[i].elements[col].value.Trim();
-			sb.Add(b);
+			SortBase row = new SortBase();
+			row.idx = i;
+			row.name = table.data[i].elements[col].value.Trim();
+			rows.Add(row);
 		}
 		int temp = 0;
 		bool bNumeric = true;
@@ -276,14 +276,14 @@ public class xSheet : MonoBehaviour {
 		// switches the whole column to string order.
 		for( int i = 0; i < table.data.Count; i++ )
 		{
-			if( sb[i].name.Length < 1 )continue;
-			if( int.TryParse(sb[i].name,out temp) == false )
+			if( rows[i].name.Length < 1 )continue;
+			if( int.TryParse(rows[i].name,out temp) == false )
 			{
 				bNumeric = false;
 				break;
 			}
 		}
-		sb.Sort(delegate(SortBase p1, SortBase p2)
+		rows.Sort(delegate(SortBase p1, SortBase p2)
 		{
 			if( bNumeric )
 			{
@@ -315,11 +315,11 @@ public class xSheet : MonoBehaviour {
 		// Rows are joined with a backquote, so a backquote inside a cell would split the row on
 		// reload.
 		str += "`";
-		for( int y = 0; y < sb.Count; y++ )
+		for( int y = 0; y < rows.Count; y++ )
 		{
 			for( int x = 0; x < w; x++ )
 			{
-				str += (x == 0? string.Empty: ",") + table.data[sb[y].idx].elements[x].value;
+				str += (x == 0? string.Empty: ",") + table.data[rows[y].idx].elements[x].value;
 			}
 			str += "`";
 		}

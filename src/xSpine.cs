@@ -13,28 +13,28 @@ public class xSpine : MonoBehaviour
 	/// <summary>
 	/// Does nothing when the object has no SkeletonAnimation component.
 	/// </summary>
-	public static void setAnimation(GameObject ani, string name = "", int bLoop = 1)
+	public static void setAnimation(GameObject ani, string name = "", int loop_count = 1)
 	{
 		SkeletonAnimation _ani = ani.GetComponent<SkeletonAnimation>();
 		if(_ani != null)
-			setAnimation(_ani, name, bLoop);
+			setAnimation(_ani, name, loop_count);
 	}
 	/// <summary>
-	/// bLoop of 0 or less loops forever, 1 plays once, and n plays n times back to back. For
+	/// loop_count of 0 or less loops forever, 1 plays once, and n plays n times back to back. For
 	/// example, 3 sets one play and queues two more.
 	/// </summary>
-	public static void setAnimation(SkeletonAnimation ani, string name = "", int bLoop = 1)
+	public static void setAnimation(SkeletonAnimation ani, string name = "", int loop_count = 1)
 	{
 		// An empty name falls back to the first animation in the skeleton data.
 		if(name.Length < 1)
 			name = ani.AnimationState.Data.SkeletonData.Animations.Items[0].name;
 
-		if(bLoop <= 0) {
+		if(loop_count <= 0) {
 			ani.AnimationState.SetAnimation(0, name, true);
 		}else{
 			ani.AnimationState.SetAnimation(0, name, false);
-			if(bLoop > 1) {
-				for(int i=1; i<bLoop; i++) {
+			if(loop_count > 1) {
+				for(int i=1; i<loop_count; i++) {
 					ani.AnimationState.AddAnimation(0, name, false, 0f);
 				}
 			}
@@ -92,18 +92,18 @@ public class xSpine : MonoBehaviour
 
 		// This prefab must carry a SkeletonGraphic component.
 		GameObject obj = Resources.Load("baseSpineObjectUI") as GameObject;
-		GameObject newObj = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject newObj = Instantiate(obj, Vector3.zero, Quaternion.identity);
 		newObj.name = spr_name;
 		newObj.transform.localPosition = Vector3.zero;
 		
-		SkeletonGraphic skeletonAnimation = newObj.transform.GetComponent<SkeletonGraphic>();
-		skeletonAnimation.skeletonDataAsset = skeletonDataAsset;
+		SkeletonGraphic skeletonGraphic = newObj.transform.GetComponent<SkeletonGraphic>();
+		skeletonGraphic.skeletonDataAsset = skeletonDataAsset;
 		// Must run after the data asset is assigned so that AnimationState exists for the calls
 		// below.
-		skeletonAnimation.Initialize(true);
+		skeletonGraphic.Initialize(true);
 		
 		if((ani_name == string.Empty) || (ani_name.Length < 1)) {
-			skeletonAnimation.AnimationState.SetAnimation(0, skeletonAnimation.AnimationState.Data.SkeletonData.Animations.Items[0].Name, false);
+			skeletonGraphic.AnimationState.SetAnimation(0, skeletonGraphic.AnimationState.Data.SkeletonData.Animations.Items[0].Name, false);
 		}else if(ani_name.Length > 0) {
 			// ani_name is a comma list of name or name:count entries. Count 0 loops, and no count
 			// plays once. For example, "idle:3,run:0" plays idle three times, then loops run. A
@@ -118,19 +118,19 @@ public class xSpine : MonoBehaviour
 				}
 
 				if(i == 0) {
-					skeletonAnimation.startingAnimation = sub[0];
-					skeletonAnimation.AnimationState.SetAnimation(0, sub[0], (cnt==0)?true:false);
+					skeletonGraphic.startingAnimation = sub[0];
+					skeletonGraphic.AnimationState.SetAnimation(0, sub[0], cnt==0);
 				}else{
-					skeletonAnimation.AnimationState.AddAnimation(0, sub[0], (cnt==0)?true:false, 0f);
+					skeletonGraphic.AnimationState.AddAnimation(0, sub[0], cnt==0, 0f);
 				}
 
 				if(cnt > 1) {
 					for(int k=1; k<cnt; k++)
-						skeletonAnimation.AnimationState.AddAnimation(0, sub[0], false, 0f);
+						skeletonGraphic.AnimationState.AddAnimation(0, sub[0], false, 0f);
 				}
 			}
 		}
-		return skeletonAnimation;
+		return skeletonGraphic;
 	}
 
 	public static SkeletonAnimation LoadSpineObject(string folder_path, string spr_name, string ani_name = "")
@@ -207,7 +207,7 @@ public class xSpine : MonoBehaviour
 		skeletonDataAsset.scale = 0.01f;
 
 		GameObject obj = Resources.Load("baseSpineObject") as GameObject;
-		GameObject newObj = Instantiate(obj, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject newObj = Instantiate(obj, Vector3.zero, Quaternion.identity);
 		newObj.name = spr_name;
 		newObj.transform.localPosition = Vector3.zero;
 
@@ -228,9 +228,9 @@ public class xSpine : MonoBehaviour
 				}
 				
 				if(i == 0) {
-					skeletonAnimation.AnimationState.SetAnimation(0, sub[0], (cnt==0)?true:false);
+					skeletonAnimation.AnimationState.SetAnimation(0, sub[0], cnt==0);
 				}else{
-					skeletonAnimation.AnimationState.AddAnimation(0, sub[0], (cnt==0)?true:false, 0f);
+					skeletonAnimation.AnimationState.AddAnimation(0, sub[0], cnt==0, 0f);
 				}
 				
 				if(cnt > 1) {

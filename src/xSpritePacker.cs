@@ -22,8 +22,8 @@ public class xSpritePacker : MonoBehaviour
     {
         me = this;
         DontDestroyOnLoad(this.gameObject);
-        SpriteRenderer[] spL = GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer sr in spL)
+        SpriteRenderer[] renderers = GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer sr in renderers)
         {
             // Hashtable.Add throws on a duplicate key, so every child renderer must have a unique
             // name or Start stops partway and isReady stays false.
@@ -49,8 +49,8 @@ public class xSpritePacker : MonoBehaviour
     {
         Material m = new Material(Shader.Find("xShader/base_draw"));
 
-        SpriteRenderer[] sr = t.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer r in sr)
+        SpriteRenderer[] renderers = t.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer r in renderers)
         {
             r.material = m;
         }

@@ -22,12 +22,12 @@ public class xTimer : MonoBehaviour
 			me = obj.AddComponent<xTimer>();
 
 			// Found by name, so any existing object called xSystem becomes the parent.
-			GameObject obj2 = GameObject.Find("xSystem");
-			if(null == obj2) {
-				obj2 = new GameObject("xSystem");
+			GameObject parent = GameObject.Find("xSystem");
+			if(null == parent) {
+				parent = new GameObject("xSystem");
 			}
 
-			me.transform.parent = obj2.transform;
+			me.transform.parent = parent.transform;
 		}
 
 		me.StartCoroutine( _setTimer( delay, pFunction ) );

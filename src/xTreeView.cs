@@ -117,11 +117,11 @@ public class xTreeView : xScroll
 				// tabs deeper.
 				if( cur.depth < cur_depth )
 				{
-					xTreeViewItem a = cur.add("1",false);
+					xTreeViewItem item = cur.add("1",false);
 					// The text after the tabs is cut by the item's depth, so it assumes root depth
 					// -1 gives children depth 0.
-					val = lines[i].Substring(a.depth);
-					cur = a;
+					val = lines[i].Substring(item.depth);
+					cur = item;
 				}
 				else
 				{
@@ -133,9 +133,9 @@ public class xTreeView : xScroll
 					{
 						p = p.parent;
 					}
-					xTreeViewItem a = p.add("2",false);
-					val = lines[i].Substring(a.depth);
-					cur = a;
+					xTreeViewItem item = p.add("2",false);
+					val = lines[i].Substring(item.depth);
+					cur = item;
 
 				}
 				item_callback(cur, val);
@@ -232,7 +232,7 @@ public class xTreeView : xScroll
 	{
 		item_pool = new xObjectPool<Transform>(n, delegate()
 		{
-			Transform t =  (Transform)GameObject.Instantiate(base_item);
+			Transform t =  GameObject.Instantiate(base_item);
 			if( bRectTransform )
 			{
 				// Pooled rows under a RectTransform are scaled down 100 times; ysize is scaled up
@@ -258,7 +258,7 @@ public class xTreeView : xScroll
 
 	public void init( int def_count, float dist_per_line, float w, float h, System.Action init_complete, System.Action<xTreeViewItem,int> item_callback = null)
 	{
-		bRectTransform = GetComponent<RectTransform>() == null? false: true;
+		bRectTransform = GetComponent<RectTransform>() != null;
 		
 		setHighlight();
 

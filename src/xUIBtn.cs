@@ -184,12 +184,12 @@ public class xUIBtn : MonoBehaviour
 
 	public void setBoxCollider()
 	{
-		var BoxColi = this.gameObject.GetComponent<BoxCollider>();
-		if (BoxColi==null){
-			BoxColi = this.gameObject.AddComponent<BoxCollider>();
+		var box = this.gameObject.GetComponent<BoxCollider>();
+		if (box==null){
+			box = this.gameObject.AddComponent<BoxCollider>();
 		}
 		// Makes the collider depth zero, leaving x and y as they were.
-		BoxColi.size -= new Vector3(0, 0, BoxColi.size.z);
+		box.size -= new Vector3(0, 0, box.size.z);
 	}
 
 	void Start()

@@ -12,7 +12,7 @@ public class xUIManager : MonoBehaviour
     void Start()
     {
         me = this;
-        zeroPositionClone = GameObject.Instantiate(zeroPosition.gameObject) as GameObject;
+        zeroPositionClone = GameObject.Instantiate(zeroPosition.gameObject);
     }
 
     public enum TYPE_GAUGE_DIRECTION
@@ -115,7 +115,7 @@ public class xUIManager : MonoBehaviour
                 gauge.fillClockwise = false;
                 break;
         }
-        gauge.fillAmount = (float)per / 100.0f;
+        gauge.fillAmount = per / 100.0f;
 
 
         if (alpha_back > 5.0f)

@@ -95,12 +95,12 @@ public class xUITouchPanel : MonoBehaviour
 
 	void Start()
 	{
-		var BoxColi = this.gameObject.GetComponent<BoxCollider>();
-		if (BoxColi==null){
-			BoxColi = this.gameObject.AddComponent<BoxCollider>();
+		var box = this.gameObject.GetComponent<BoxCollider>();
+		if (box==null){
+			box = this.gameObject.AddComponent<BoxCollider>();
 		}
 
 		// Collider depth is set to zero.
-		BoxColi.size -= new Vector3(0, 0, BoxColi.size.z);
+		box.size -= new Vector3(0, 0, box.size.z);
 	}
 }
