@@ -23,7 +23,7 @@ public class xScroll : MonoBehaviour
  public Action OnLockMouseMove;
  public Action OnLockMouseUp;
  public bool bLockScroll;
- protected BoxCollider r;
+ protected BoxCollider panel_collider;
  protected Rect region;
  protected bool bRectTransform;
  protected bool bDown;
@@ -81,7 +81,7 @@ public class xScroll : MonoBehaviour
    this.contents.parent = transform;
    this.contents.localPosition = Vector3.zero;
   }
-  this.r = this.GetComponent<BoxCollider>();
+  this.panel_collider = this.GetComponent<BoxCollider>();
   // limit is the largest scroll offset, realSize minus panelSize, clamped at zero so short content
   // does not scroll.
   this.RefreshLimit();
@@ -228,7 +228,7 @@ public class xScroll : MonoBehaviour
   Vector3 mouse_pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
   // Hit region is the collider's rectangle in world space, rebuilt on every press so moves of the
   // panel are picked up.
-  this.region = new Rect(this.transform.position.x - this.r.size.x / 2f + this.r.center.x, this.transform.position.y - this.r.size.y / 2f + this.r.center.y, this.r.size.x, this.r.size.y);
+  this.region = new Rect(this.transform.position.x - this.panel_collider.size.x / 2f + this.panel_collider.center.x, this.transform.position.y - this.panel_collider.size.y / 2f + this.panel_collider.center.y, this.panel_collider.size.x, this.panel_collider.size.y);
   this.RefreshLimit();
   this.bDown = this.region.Contains(mouse_pos);
   if (!this.bDown)
